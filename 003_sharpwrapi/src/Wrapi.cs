@@ -1,0 +1,657 @@
+using System;
+using System.Drawing;
+using System.Management;
+using System.Threading;
+using Microsoft.Win32;
+using System.Collections.Generic;
+
+using System.Runtime.InteropServices;
+
+namespace sharpwrapi
+{
+    #region COM_ATRIBUTES
+
+    // COM entry point of the gadget. It lists wireless adapters, refreshes the list on a timer,
+    // passes input on to the adapters and writes image files.
+    [ComVisible(true)]
+    [Guid("5743C47D-1853-4935-AAF6-D3E2A164232C")]
+    [ProgId("sharpwrapi.Wrapi")]
+    [ClassInterface(ClassInterfaceType.None)]
+
+    #endregion
+    public partial class Wrapi : IWrapi, IDisposable
+    {
+        #region legacy_initializer
+        /// <summary>
+        /// Static, so it is shared by all instances. Every constructor allocates a new one and
+        /// overwrites this pointer.
+        /// </summary>
+        internal unsafe static _RTL_CRITICAL_SECTION* pCriticalAdapterList = null;
+        private unsafe void* hClientHandle = null;
+        private WrapiAdapterList adapter_list;
+
+        public unsafe Wrapi(string param)
+        {
+            pCriticalAdapterList = (_RTL_CRITICAL_SECTION*)Module1.@new(40);
+            Module1.InitializeCriticalSection(pCriticalAdapterList);
+            hClientHandle = null;
+            adapter_list = null;
+            this.mouseHover = false;
+            // -1 means no adapter has focus.
+            this.focusedAdapter = -1;
+            // The image registry is static, so all instances share the set of dynamic image files
+            // that must be kept.
+            if (null == usedImages)
+            {
+                usedImages = new Dictionary<string, string>();
+            }
+        }
+
+        public unsafe Wrapi()
+        {
+            pCriticalAdapterList = (_RTL_CRITICAL_SECTION*)Module1.@new(40);
+            Module1.InitializeCriticalSection(pCriticalAdapterList);
+            adapter_list = null;
+            hClientHandle = null;
+            this.mouseHover = false;
+            this.focusedAdapter = -1;
+            if (null == usedImages)
+            {
+                usedImages = new Dictionary<string, string>();
+            }
+        }
+
+        #endregion
+
+        #region extra_legacy_code
+        /// <summary>
+        /// Toggles only the first adapter whose description contains "Wireless" and that has a
+        /// non-empty GUID: enabled becomes disabled and disabled becomes enabled. Returns "NA" when
+        /// no adapter matches.
+        /// </summary>
+        public virtual string testDisable()
+        {
+            ManagementObjectSearcher searcher = null;
+            ManagementObjectCollection col_wmi_adapters = null;
+            ManagementObjectCollection.ManagementObjectEnumerator enm = null;
+            ManagementObject mobj = null;
+            string sAdDesc = null;
+            string sAdGuid = null;
+            object[] mParams = new object[0];
+            string sReturnCode = null;
+            string sRetCode = null;
+
+            searcher = new ManagementObjectSearcher("SELECT * from Win32_NetworkAdapter");
+            col_wmi_adapters = searcher.Get();
+            if (null != col_wmi_adapters)
+            {
+                enm = col_wmi_adapters.GetEnumerator();
+                while (enm.MoveNext())
+                {
+                    mobj = (enm.Current as System.Management.ManagementObject);
+                    sAdDesc = mobj["Description"].ToString();
+                    sAdGuid = String.Format("{0}", mobj["GUID"]);
+                    Console.WriteLine("" + mobj["DeviceID"] + ". " + sAdDesc + " Guid='" + sAdGuid + "' ");
+                    if ((null != sAdDesc) && sAdDesc.Contains("Wireless") && sAdGuid.Length > 0)
+                    {
+
+                        mParams = new object[] { };
+
+                        sReturnCode = mobj["NetEnabled"].ToString();
+                        if (Convert.ToBoolean(mobj["NetEnabled"]))
+                        {
+
+                            sRetCode = mobj.InvokeMethod("Disable", mParams).ToString();
+                            sReturnCode += " Disable result : " + sRetCode;
+                        }
+                        else
+                        {
+
+                            sRetCode = mobj.InvokeMethod("Enable", mParams).ToString();
+                            sReturnCode += " Enable result : " + sRetCode;
+                        }
+                        Console.WriteLine(sReturnCode);
+                        return (sReturnCode);
+                    }
+                }
+
+            }
+            return ("NA");
+        }
+
+        #endregion
+        #region declared_in_the_COM_interface
+
+        public virtual string CreateInstanceID()
+        {
+            string result;
+            Guid guid = Guid.NewGuid();
+            result = guid.ToString();
+            return (result);
+        }
+        /// <summary>
+        /// Example: basePath "C:\g\" and imageID "a1" give "C:\g\dynamic_a1_background.png". The
+        /// name is unregistered before the cleanup so that this file is deleted as well. The timer
+        /// is disposed before the adapters' timers are stopped, so no refresh runs in between.
+        /// </summary>
+        public virtual void ClearImage(string basePath, string imageID)
+        {
+            int i;
+            WrapiAdapter adapter = null;
+            String sImageName = null;
+
+            adapter = null;
+            sImageName = basePath + "dynamic_" + imageID + "_background.png";
+            UnregisterImage(sImageName);
+            CleanUnusedImages(basePath);
+
+            if (null != this.check_timmer)
+            {
+                IDisposable dispose = null;
+                if (null != (dispose = this.check_timmer as IDisposable)) dispose.Dispose();
+                this.check_timmer = null;
+            }
+
+            for (i = 0; i < this.adapter_list.AdapterCount; i++)
+            {
+                adapter = (WrapiAdapter)this.adapter_list.adapters[i];
+                if (null != adapter)
+                {
+                    adapter.StopTimers();
+                }
+            }
+        }
+        public virtual int GetNumWireless()
+        {
+            int result;
+            result = AdapterList.AdapterCount;
+            return (result);
+        }
+        public int NumWirelessDevices
+        {
+            get
+            {
+                int result;
+                result = GetNumWireless();
+                return (result);
+            }
+        }
+        /// <summary>
+        /// An out-of-range index or any other failure gives null instead of an exception.
+        /// </summary>
+        public virtual object GetAdapter(int idx)
+        {
+            object result;
+            if (null == AdapterList)
+                result = null;
+            else
+            {
+                try
+                {
+                    result = AdapterList.GetAt(idx);
+                }
+                catch (Exception ex)
+                {
+                    result = null;
+                }
+            }
+            return (result);
+        }
+        /// <summary>
+        /// A string that is not a number falls back to index 0.
+        /// </summary>
+        public virtual object GetAdapterS(string idx)
+        {
+            int nIndex = 0;
+
+            try
+            {
+                nIndex = Convert.ToInt32(idx);
+            }
+            catch (Exception ex)
+            {
+            }
+            object result = GetAdapter(nIndex);
+            return (result);
+        }
+        public WrapiAdapterList AdapterList
+        {
+            get
+            {
+                WrapiAdapterList result;
+                result = getAdapterList();
+                return (result);
+            }
+        }
+        public virtual int FrequencyToChannel(int Frequency)
+        {
+            int iResult;
+            iResult = frequencyToChannel(Frequency);
+            return (iResult);
+        }
+        /// <summary>
+        /// Maps the docked size onto a fixed 256x256 space before passing it on, e.g. width 128
+        /// gives a ratio of 0.5, so x 64 becomes 128. The first adapter that returns a non-empty
+        /// string decides the result.
+        /// </summary>
+        public virtual string OnClick(int x, int y)
+        {
+            int idx;
+            String sResult = null;
+            float xRatio = (float)((double)this.dockedSize.Width / 256.0);
+            float yRatio = (float)((double)this.dockedSize.Height / 256.0);
+            x = (int)((float)x / (double)xRatio);
+            y = (int)((float)y / (double)yRatio);
+
+            for (idx = 0; idx < this.adapter_list.AdapterCount; idx++)
+            {
+                sResult = ((WrapiAdapter)this.adapter_list.adapters[idx]).OnClick(x, y);
+                if (string.Empty != sResult)
+                {
+                    return (sResult);
+                }
+            }
+            return (string.Empty);
+        }
+        // OnMouseMove
+
+        /// <summary>
+        /// Note: mouse coordinates are global and transformed in this layer.
+        /// </summary>
+        public virtual int OnMouseMove(int x, int y)
+        {
+            int idx;
+            int iRet;
+            float xRatio = (float)((double)this.dockedSize.Width / 256.0);
+            float yRatio = (float)((double)this.dockedSize.Height / 256.0);
+            x = (int)((float)x / (double)xRatio);
+            y = (int)((float)y / (double)yRatio);
+
+            this.lastx = x;
+            this.lasty = y;
+            for (idx = 0; idx < adapter_list.adapters.Count; idx++)
+            {
+                iRet = ((WrapiAdapter)adapter_list.adapters[idx]).OnMouseMove(x, y);
+                if (0 != iRet)
+                {
+                    return (iRet);
+                }
+            }
+            return (0);
+        }
+        // SetDocked
+        public virtual void SetDocked([MarshalAs(UnmanagedType.U1)] bool bDocked, int width, int height)
+        {
+            this.bDocked = bDocked;
+            this.dockedSize.Width = width;
+            this.dockedSize.Height = height;
+            for (int idx = 0; idx < adapter_list.adapters.Count; idx++)
+            {
+                (adapter_list.adapters[idx]).SetDocked(bDocked);
+            }
+        }
+        public virtual int GetSmallIconMetricsHeight()
+        {
+            int iResult;
+            iResult = Module1.GetSystemMetrics(12);
+            return (iResult);
+        }
+        public virtual int GetSmallIconMetricsWidth()
+        {
+            int iResult;
+            iResult = Module1.GetSystemMetrics(11);
+            return (iResult);
+        }
+        /// <summary>
+        /// Writes a string value under HKEY_CURRENT_USER. Registry.SetValue creates the key if it
+        /// is missing.
+        /// </summary>
+        public virtual void SetProperty(string propName, string propValue)
+        {
+            String sKey = null;
+            String sBaseKey = null;
+            String sFullKey = null;
+
+            sBaseKey = @"Software\Norvivia\WifiMonitorGadget\Settings";
+            sKey = "HKEY_CURRENT_USER";
+            sFullKey = sKey + @"\" + sBaseKey;
+
+            Registry.SetValue(sFullKey, propName, propValue);
+
+        }
+        /// <summary>
+        /// Registry.GetValue returns null when the key does not exist and defaultValue when only
+        /// the value is missing, so both cases give defaultValue.
+        /// </summary>
+        public virtual String GetProperty(string propName, string defaultValue)
+        {
+            String sKey = null;
+            String sBaseKey = null;
+            String sFullKey = null;
+
+            object result = null;
+            sBaseKey = @"Software\Norvivia\WifiMonitorGadget\Settings";
+            sKey = "HKEY_CURRENT_USER";
+            sFullKey = sKey + @"\" + sBaseKey;
+
+            result = Registry.GetValue(sFullKey, propName, defaultValue);
+            if (null == result)
+            {
+                return (defaultValue);
+            }
+
+            return (result.ToString());
+
+        }
+
+        /// <summary>
+        /// Clamps rssi to -100..-40 and fills a bar proportional to it. Example: -70 on a
+        /// 120-pixel-wide image gives 30*120/60 = 60 pixels. The file name depends only on the
+        /// clamped value, e.g. "rssi70.jpeg", so different background images share one output file.
+        /// On failure the name is still returned.
+        /// </summary>
+        public virtual string GetRssiImage(string basepath, string bkImageName, int rssi_value)
+        {
+            System.Drawing.Graphics gr = null;
+            System.Drawing.Image image = null;
+
+            gr = null;
+            System.IO.FileStream fs_read = null;
+            System.IO.FileStream f = null;
+            String fn = null;
+            String sResult;
+            System.Drawing.Brush brush = null;
+
+            if (rssi_value < -100)
+                rssi_value = -100;
+
+            if (rssi_value > -40)
+                rssi_value = -40;
+
+            image = null;
+            gr = null;
+            fs_read = null;
+
+            fn = String.Format("rssi{0}.jpeg", System.Math.Abs(rssi_value));
+
+            String sBaseFileName = basepath + bkImageName;
+            String sSaveFileName = basepath + fn;
+            fs_read = null;
+            try
+            {
+                fs_read = new System.IO.FileStream(sBaseFileName, System.IO.FileMode.Open, System.IO.FileAccess.Read);
+                image = System.Drawing.Image.FromStream(fs_read);
+
+                int image_height = image.Height;
+                int image_width = image.Width;
+
+                gr = System.Drawing.Graphics.FromImage(image);
+                gr.FillRectangle(System.Drawing.Brushes.Silver, 0, 0, image_width, image_height);
+                brush = new System.Drawing.SolidBrush(Module1.getSignalStrengthBarColor(rssi_value));
+                float x_len = (float)(((float)rssi_value + 100.0) * (float)image_width / 60.0);
+
+                gr.FillRectangle(brush, 1, 1, (float)(x_len - 1), (float)((float)image_height - 2));
+                {
+                    IDisposable dispose = brush;
+                    if (null != dispose) dispose.Dispose(); brush = null;
+                }
+
+                gr.Flush();
+
+                f = new System.IO.FileStream(sSaveFileName, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write);
+
+                image.Save(f, System.Drawing.Imaging.ImageFormat.Jpeg);
+                f.Flush();
+                f.Close();
+                sResult = fn;
+            }
+            catch (Exception ex)
+            {
+                sResult = fn;
+            }
+            finally
+            {
+                if (null != gr)
+                {
+                    gr.Flush();
+                    IDisposable dispose = gr as IDisposable;
+                    if (null != dispose) dispose.Dispose();
+                    gr = null;
+                }
+                if (null != image)
+                {
+                    IDisposable dispose1 = image as IDisposable;
+                    if (null != dispose1) dispose1.Dispose();
+                    image = null;
+                }
+                // The source stream is closed only after the image is disposed, because an image
+                // loaded from a stream needs that stream while it is in use.
+                if (null != fs_read)
+                    fs_read.Close();
+
+            }  // end finally clause.
+            return (sResult);
+        }
+        #endregion
+
+        #region private_members
+        /// <summary>
+        /// A due time of 0 fires at once. Calling this again restarts the period from now.
+        /// </summary>
+        private void createCheckTimer()
+        {
+            if (null == check_timmer)
+            {
+                this.check_timmer = new System.Threading.Timer(new System.Threading.TimerCallback(OnCheckTimer), this, 0, checkIntervalMs);
+            }
+            else
+            {
+                check_timmer.Change(0, checkIntervalMs);
+            }
+        }
+        /// <summary>
+        /// A new interval restarts the timer only when it differs from the current one.
+        /// </summary>
+        private void setCheckIntervalMs(int value)
+        {
+            if (checkIntervalMs != value)
+            {
+                checkIntervalMs = value;
+                createCheckTimer();
+            }
+        }
+
+
+        #endregion
+        #region accessors
+        int checkIntervalMs;
+        public virtual int CheckIntervalMs
+        {
+            get { return (checkIntervalMs); }
+            set { setCheckIntervalMs(value); }
+        }
+        #endregion
+        #region member variables
+        internal System.Threading.Timer check_timmer;
+        internal bool mouseHover;
+        internal bool bDocked;
+        internal System.Drawing.Size dockedSize;
+        internal float lastx, lasty;
+        internal int focusedAdapter;
+
+        internal static Dictionary<string, string> usedImages;
+        #endregion
+        #region member_functions
+        /// <summary>
+        /// Runs on a timer thread, under the shared critical section. Every current adapter is
+        /// first marked disabled with its poll timer stopped. Each freshly listed adapter then
+        /// either re-enables the entry with the same GUID, and the fresh duplicate is disposed, or
+        /// is added as new. Adapters that are gone stay in the list, disabled.
+        /// </summary>
+        internal unsafe void OnCheckTimer(object param)
+        {
+            int i;
+            WrapiAdapterList old_adapter_list = null;
+            WrapiAdapter adapter = null;
+
+            Module1.EnterCriticalSection(pCriticalAdapterList);
+
+            old_adapter_list = build_adapter_list_native();
+            {
+                if (null == adapter_list || 0 == adapter_list.AdapterCount)
+                {
+                    adapter_list = old_adapter_list;
+                    Module1.LeaveCriticalSection(pCriticalAdapterList);
+                }
+                else
+                {
+                    for (i = 0; i < adapter_list.AdapterCount; i++)
+                    {
+                        ((WrapiAdapter)(adapter_list.adapters[i])).Disabled = true;
+                        ((WrapiAdapter)(adapter_list.adapters[i])).stopPoolTimer();
+                    }
+                    for (i = 0; i < old_adapter_list.AdapterCount; i++)
+                    {
+                        adapter = (WrapiAdapter)(old_adapter_list.adapters[i]);
+
+                        bool bOk = MarkEnabled(adapter_list, adapter);
+                        if (!bOk)
+                        {
+                            IDisposable dispose1 = adapter as IDisposable;
+                            if (null != dispose1) dispose1.Dispose();
+                        }
+                    }
+                    // Cleared before disposal, so disposing the temporary list does not dispose
+                    // adapters that now belong to adapter_list.
+                    old_adapter_list.Clear();
+
+                    {
+                        IDisposable dispose1 = old_adapter_list as IDisposable;
+                        if (null != dispose1) dispose1.Dispose();
+                    }
+                    Module1.LeaveCriticalSection(pCriticalAdapterList);
+                }
+            }
+        }  // OnCheckTimer
+        /// <summary>
+        /// Returns true when adapter is added to adapters and is owned by them from then on.
+        /// Returns false when an adapter with the same GUID already exists; the caller must then
+        /// dispose its copy.
+        /// </summary>
+        [return: MarshalAs(UnmanagedType.U1)]
+        internal unsafe bool MarkEnabled(WrapiAdapterList adapters, WrapiAdapter adapter)
+        {
+            int i;
+            WrapiAdapter old_adapter = null;
+            for (i = 0; i < adapters.AdapterCount; i++)
+            {
+                old_adapter = (WrapiAdapter)(adapters.adapters[i]);
+                if (IsGuidEqual(old_adapter.interface_guid, adapter.interface_guid))
+                {
+                    old_adapter.Disabled = false;
+                    return (false);
+                }
+            }
+            adapter.Disabled = false;
+            adapters.Add(adapter);
+            adapter.SetDocked(bDocked);
+
+
+
+            return (true);
+        }
+        // Make sure we have our adapter list
+        internal WrapiAdapterList getAdapterList()
+        {
+            int i;
+            WrapiAdapter adapter = null;
+            if (null == adapter_list)
+            {
+                adapter_list = build_adapter_list_native();
+                for (i = 0; i < adapter_list.AdapterCount; i++)
+                {
+                    adapter = (WrapiAdapter)(adapter_list.adapters[i]);
+                    if (null != adapter)
+                    {
+                        adapter.SetDocked(bDocked);
+                    }
+                }
+            }
+            createCheckTimer();
+            return (adapter_list);
+        }  // getAdapterList
+        static Random rand;
+        internal static double getNextDouble()
+        {
+            if (null == rand) rand = new Random();
+            double d = rand.NextDouble();
+            return (d);
+        }
+        /// <summary>
+        /// Keys are full paths. CleanUnusedImages compares them with the paths returned by
+        /// Directory.GetFiles, so a name must be registered in that same form.
+        /// </summary>
+        internal static void RegisterImage(string name)
+        {
+            if (!usedImages.ContainsKey(name))
+            {
+                usedImages.Add(name, name);
+            }
+        }
+        internal static void UnregisterImage(string name)
+        {
+            if (usedImages.ContainsKey(name))
+            {
+                usedImages.Remove(name);
+            }
+        }
+        /// <summary>
+        /// Deletes every "dynamic_*" file in basePath that is not registered. Errors such as a
+        /// locked file are swallowed, so files that cannot be deleted stay in place.
+        /// </summary>
+        internal static void CleanUnusedImages(string basePath)
+        {
+            int i;
+            String[] files = null;
+            String sName = null;
+
+            try
+            {
+                if (System.IO.Directory.Exists(basePath))
+                {
+                    files = System.IO.Directory.GetFiles(basePath, "dynamic_*");
+                    for (i = 0; i < files.Length; i++)
+                    {
+                        sName = files[i];
+                        if (!usedImages.ContainsKey(sName))
+                        {
+                            System.IO.File.Delete(sName);
+                        }
+                    }
+                    files = null;
+                }
+            }
+            catch (Exception ex)
+            {
+            }
+        }
+        #endregion
+        #region IDisposable
+        protected virtual void Dispose(bool b)
+        {
+            if (true == b)
+            {
+                this.destruct();
+            }
+        }
+
+        public void Dispose()
+        {
+            // suppress finalization of this disposed instance
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        #endregion
+    }
+}
