@@ -636,6 +636,102 @@ namespace sharpwrapi
             }
         }
         #endregion
+        #region native_adapter_list
+        /// <summary>
+        /// Opens the Native Wifi client handle once, then makes one enabled WrapiAdapter for each
+        /// interface. A failure gives an empty list.
+        /// </summary>
+        internal unsafe WrapiAdapterList build_adapter_list_native()
+        {
+            WrapiAdapterList list = new WrapiAdapterList();
+            IntPtr hClient = IntPtr.Zero;
+            IntPtr pInterfaceList = IntPtr.Zero;
+            uint dwNegotiatedVersion = 0;
+
+            if (null == hClientHandle)
+            {
+                if (WlanConst.ERROR_SUCCESS != WlanApi.WlanOpenHandle(WlanConst.WLAN_CLIENT_VERSION, IntPtr.Zero, out dwNegotiatedVersion, out hClient))
+                {
+                    return (list);
+                }
+                hClientHandle = (void*)hClient;
+            }
+            hClient = new IntPtr(hClientHandle);
+            if (WlanConst.ERROR_SUCCESS != WlanApi.WlanEnumInterfaces(hClient, IntPtr.Zero, out pInterfaceList))
+            {
+                return (list);
+            }
+            WLAN_INTERFACE_INFO_LIST* pList = (WLAN_INTERFACE_INFO_LIST*)pInterfaceList;
+            WLAN_INTERFACE_INFO* pInfo = &pList->InterfaceInfo;
+            for (uint i = 0; i < pList->dwNumberOfItems; i++, pInfo++)
+            {
+                WrapiAdapter adapter = new WrapiAdapter(hClient, pInfo);
+                list.Add(adapter);
+                adapter.Disabled = false;
+            }
+            WlanApi.WlanFreeMemory(pInterfaceList);
+            return (list);
+        }
+        /// <summary>
+        /// 2412..2472 MHz are channels 1..13, 2484 MHz is 14, and in 5 GHz the channel is
+        /// (MHz - 5000) / 5. Any other frequency gives 0.
+        /// </summary>
+        internal static int frequencyToChannel(int frequency)
+        {
+            int iChannel = 0;
+            if (2484 == frequency)
+                iChannel = 14;
+            else if (frequency >= 2412 && frequency <= 2472 && 0 == (frequency - 2407) % 5)
+                iChannel = (frequency - 2407) / 5;
+            else if (frequency > 5000 && frequency < 6000 && 0 == frequency % 5)
+                iChannel = (frequency - 5000) / 5;
+            return (iChannel);
+        }
+        /// <summary>
+        /// Compares all 16 bytes; two null pointers are equal, one null pointer is not.
+        /// </summary>
+        [return: MarshalAs(UnmanagedType.U1)]
+        internal unsafe static bool IsGuidEqual(_GUID* pguid1, _GUID* pguid2)
+        {
+            if (null == pguid1 || null == pguid2)
+            {
+                return (pguid1 == pguid2);
+            }
+            for (int i = 0; i < 16; i++)
+            {
+                if (((byte*)pguid1)[i] != ((byte*)pguid2)[i])
+                    return (false);
+            }
+            return (true);
+        }
+        /// <summary>
+        /// The check timer is disposed first, then a running check is waited for by entering and
+        /// leaving the critical section. The section is shared by every instance, so it stays.
+        /// </summary>
+        private unsafe void destruct()
+        {
+            if (null != this.check_timmer)
+            {
+                IDisposable dispose = this.check_timmer;
+                dispose.Dispose();
+                this.check_timmer = null;
+            }
+            Module1.EnterCriticalSection(pCriticalAdapterList);
+            Module1.LeaveCriticalSection(pCriticalAdapterList);
+            if (null != adapter_list)
+            {
+                IDisposable dispose = adapter_list;
+                dispose.Dispose();
+                adapter_list = null;
+            }
+            if (null != hClientHandle)
+            {
+                WlanApi.WlanCloseHandle(new IntPtr(hClientHandle), IntPtr.Zero);
+                hClientHandle = null;
+            }
+            WlanApi.FreeWlanAPI();
+        }
+        #endregion
         #region IDisposable
         protected virtual void Dispose(bool b)
         {

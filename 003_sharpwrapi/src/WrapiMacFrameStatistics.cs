@@ -397,6 +397,62 @@ namespace sharpwrapi
 
 
 
+        // Kind of the counters (true for multicast) and time of the previous SetCounters, from
+        // which the rates are computed.
+        internal bool multicast = false;
+        bool bHasCounters = false;
+        DateTime lastCountersTime;
+
+        /// <summary>
+        /// internal
+        /// Copies the twelve counters; each rate becomes its counter's increase per second since
+        /// the previous call, 0.0 on the first.
+        /// </summary>
+        internal unsafe void SetCounters(WLAN_MAC_FRAME_STATISTICS* counters, [MarshalAsAttribute(UnmanagedType.U1)] bool multicast)
+        {
+            DateTime now = DateTime.UtcNow;
+            double seconds = bHasCounters ? (now - lastCountersTime).TotalSeconds : 0.0;
+
+            _TransmittedFrameCountRate = counterRate(_TransmittedFrameCount, counters->ullTransmittedFrameCount, seconds);
+            _TransmittedFrameCount = counters->ullTransmittedFrameCount;
+            _ReceivedFrameCountRate = counterRate(_ReceivedFrameCount, counters->ullReceivedFrameCount, seconds);
+            _ReceivedFrameCount = counters->ullReceivedFrameCount;
+            _WEPExcludedCountRate = counterRate(_WEPExcludedCount, counters->ullWEPExcludedCount, seconds);
+            _WEPExcludedCount = counters->ullWEPExcludedCount;
+            _TKIPLocalMICFailuresRate = counterRate(_TKIPLocalMICFailures, counters->ullTKIPLocalMICFailures, seconds);
+            _TKIPLocalMICFailures = counters->ullTKIPLocalMICFailures;
+            _TKIPReplaysRate = counterRate(_TKIPReplays, counters->ullTKIPReplays, seconds);
+            _TKIPReplays = counters->ullTKIPReplays;
+            _TKIPICVErrorCountRate = counterRate(_TKIPICVErrorCount, counters->ullTKIPICVErrorCount, seconds);
+            _TKIPICVErrorCount = counters->ullTKIPICVErrorCount;
+            _CCMPReplaysRate = counterRate(_CCMPReplays, counters->ullCCMPReplays, seconds);
+            _CCMPReplays = counters->ullCCMPReplays;
+            _CCMPDecryptErrorsRate = counterRate(_CCMPDecryptErrors, counters->ullCCMPDecryptErrors, seconds);
+            _CCMPDecryptErrors = counters->ullCCMPDecryptErrors;
+            _WEPUndecryptableCountRate = counterRate(_WEPUndecryptableCount, counters->ullWEPUndecryptableCount, seconds);
+            _WEPUndecryptableCount = counters->ullWEPUndecryptableCount;
+            _WEPICVErrorCountRate = counterRate(_WEPICVErrorCount, counters->ullWEPICVErrorCount, seconds);
+            _WEPICVErrorCount = counters->ullWEPICVErrorCount;
+            _DecryptSuccessCountRate = counterRate(_DecryptSuccessCount, counters->ullDecryptSuccessCount, seconds);
+            _DecryptSuccessCount = counters->ullDecryptSuccessCount;
+            _DecryptFailureCountRate = counterRate(_DecryptFailureCount, counters->ullDecryptFailureCount, seconds);
+            _DecryptFailureCount = counters->ullDecryptFailureCount;
+
+            this.multicast = multicast;
+            lastCountersTime = now;
+            bHasCounters = true;
+        }
+
+        static double counterRate(ulong previous, ulong current, double seconds)
+        {
+            double rate = 0.0;
+            if (seconds > 0.0)
+            {
+                rate = ((double)current - (double)previous) / seconds;
+            }
+            return (rate);
+        }
+
         /// <summary>
         /// internal
         /// Used by .Dispose pattern to clean up object
