@@ -67,7 +67,9 @@ namespace XmlPropStreamer
         public object fromXml(StreamReader reader)
         {
             object result = null;
-
+            XmlDocument document = new XmlDocument();
+            document.Load(reader);
+            result = readObject(document.DocumentElement);
             return result;
         }
         /// <summary>
@@ -123,9 +125,9 @@ namespace XmlPropStreamer
                     }
                     catch (Exception ex)
                     {
-                        // Because of the continue, this prop element is never closed here;
-                        // XmlWriter closes it when the next element is written at the same level.
+                        // The prop element is closed before the loop moves on.
                         output.WriteElementString("Exception", ex.ToString());
+                        output.WriteEndElement();
                         continue;
                     }
 
