@@ -78,7 +78,7 @@ namespace sharpwrapi
             {
                 *(Guid*)&info->InterfaceGuid = new Guid(interfaces[i][1]);
                 copyString(interfaces[i][3], info->strInterfaceDescription, 256);
-                info->isState = null != connectedNetwork(interfaces[i][1])
+                info->isState = null != connectedNetwork(*(Guid*)&info->InterfaceGuid)
                     ? WlanConst.wlan_interface_state_connected : WlanConst.wlan_interface_state_disconnected;
             }
             ppInterfaceList = memory;
@@ -186,7 +186,7 @@ namespace sharpwrapi
             Guid guid = *(Guid*)pInterfaceGuid;
             if (WlanConst.wlan_intf_opcode_rssi == OpCode)
             {
-                string[] connected = connectedNetwork(guid.ToString("B"));
+                string[] connected = connectedNetwork(guid);
                 if (null == connected)
                     return (WlanConst.ERROR_INVALID_STATE);
                 ppData = allocate(sizeof(int));
@@ -245,9 +245,9 @@ namespace sharpwrapi
             return (NetworkStandInFile.Read("network").FindAll(n => sameGuid(n[0], guid)));
         }
 
-        private static string[] connectedNetwork(string guid)
+        private static string[] connectedNetwork(Guid guid)
         {
-            return (networks(new Guid(guid)).Find(n => bool.Parse(n[9])));
+            return (networks(guid).Find(n => bool.Parse(n[9])));
         }
 
         private static bool sameGuid(string text, Guid guid)
