@@ -57,6 +57,14 @@ namespace WrapiExample
                     unicast.GetTransmittedFrameCount(), unicast.GetTransmittedFrameCountRate(),
                     unicast.GetReceivedFrameCount(), unicast.GetReceivedFrameCountRate(),
                     unicast.GetDecryptSuccessCount(), unicast.GetDecryptSuccessCountRate());
+                IAdapterStatistics statistics = adapter.GetStatistics();
+                for (uint p = 0; p < statistics.NumberOfPhy; p++)
+                {
+                    IWrapiPhyFrameStatistics phy = statistics.GetPhyCounters(p);
+                    Console.WriteLine("  PHY {0} frames: transmitted {1} ({2}/s), received {3} ({4}/s)", p,
+                        phy.GetTransmittedFrameCount(), phy.GetTransmittedFrameCountRate(),
+                        phy.GetReceivedFrameCount(), phy.GetReceivedFrameCountRate());
+                }
 
                 int rssi = history.NumEntries() > 0 ? history.GetValueAt(history.NumEntries() - 1) : -100;
                 PrintImage("  RSSI meter: ", folder + wrapi.GetRssiImage(folder, background, rssi));

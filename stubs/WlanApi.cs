@@ -2,8 +2,8 @@
 // sharpwrapi calls, since Linux has none. They keep the real functions' shapes and return codes
 // and hand out native memory, laid out as wlanapi.h lays it out, that WlanFreeMemory frees. The
 // interfaces are the enabled "wireless" adapter records of the stand-ins' data file
-// (StandIn.NetworkStandInFile); their access points are its "network" records and their MAC frame
-// counters its "counters" records.
+// (StandIn.NetworkStandInFile); their access points are its "network" records, their MAC frame
+// counters its "counters" records and their PHYs' frame counters its "phy" records.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -46,13 +46,16 @@ namespace sharpwrapi
         }
 
         /// <summary>
-        /// Drops every handle that the stand-in holds, as unloading the API does.
+        /// Unloads the API once no client holds a handle, so handle numbers start again. While
+        /// another client (another Wrapi) holds one, the API stays loaded and every open handle
+        /// stays valid until its WlanCloseHandle.
         /// </summary>
         internal static void FreeWlanAPI()
         {
             lock (handleLock)
             {
-                openHandles.Clear();
+                if (0 == openHandles.Count)
+                    nextHandle = 0;
             }
         }
 
@@ -172,7 +175,8 @@ namespace sharpwrapi
         }
 
         /// <summary>
-        /// Statistics (WLAN_STATISTICS, no PHY counters) and RSSI (an int in dBm, of the connected
+        /// Statistics (WLAN_STATISTICS, its PHY counters one block a "phy" record, the first at
+        /// PhyCounters and the rest right after it) and RSSI (an int in dBm, of the connected
         /// access point; ERROR_INVALID_STATE when none is connected) only.
         /// </summary>
         internal static unsafe uint WlanQueryInterface(IntPtr hClientHandle, _GUID* pInterfaceGuid, int OpCode, IntPtr pReserved, out uint pdwDataSize, out IntPtr ppData, out int pWlanOpcodeValueType)
@@ -196,17 +200,25 @@ namespace sharpwrapi
             }
             if (WlanConst.wlan_intf_opcode_statistics == OpCode)
             {
-                ppData = allocate(sizeof(WLAN_STATISTICS));
+                List<string[]> phys = NetworkStandInFile.Read("phy").FindAll(p => sameGuid(p[0], guid));
+                int size = sizeof(WLAN_STATISTICS) + Math.Max(0, phys.Count - 1) * sizeof(WLAN_PHY_FRAME_STATISTICS);
+                ppData = allocate(size);
                 WLAN_STATISTICS* statistics = (WLAN_STATISTICS*)ppData;
                 foreach (string[] counters in NetworkStandInFile.Read("counters"))
                 {
                     if (sameGuid(counters[0], guid))
                     {
-                        setCounters(&statistics->MacUcastCounters, counters[1]);
-                        setCounters(&statistics->MacMcastCounters, counters[2]);
+                        setCounters((ulong*)&statistics->MacUcastCounters, counters[1], 12);
+                        setCounters((ulong*)&statistics->MacMcastCounters, counters[2], 12);
                     }
                 }
-                pdwDataSize = (uint)sizeof(WLAN_STATISTICS);
+                statistics->dwNumberOfPhys = (uint)phys.Count;
+                WLAN_PHY_FRAME_STATISTICS* phy = &statistics->PhyCounters;
+                foreach (string[] counters in phys)
+                {
+                    setCounters((ulong*)phy++, counters[1], 18);
+                }
+                pdwDataSize = (uint)size;
                 return (WlanConst.ERROR_SUCCESS);
             }
             return (WlanConst.ERROR_INVALID_PARAMETER);
@@ -282,11 +294,10 @@ namespace sharpwrapi
                 ssid->ucSSID[i] = bytes[i];
         }
 
-        private static unsafe void setCounters(WLAN_MAC_FRAME_STATISTICS* counters, string text)
+        private static unsafe void setCounters(ulong* target, string text, int count)
         {
             string[] values = text.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-            ulong* target = (ulong*)counters;
-            for (int i = 0; i < values.Length && i < 12; i++)
+            for (int i = 0; i < values.Length && i < count; i++)
                 target[i] = ulong.Parse(values[i]);
         }
 

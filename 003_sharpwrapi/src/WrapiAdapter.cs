@@ -86,7 +86,8 @@ namespace sharpwrapi
             }
         }
         /// <summary>
-        /// Each poll makes a new list and disposes the previous one.
+        /// Each poll swaps in a new list and leaves the previous one whole, for a host that still
+        /// holds it.
         /// </summary>
         public virtual IWrapiNetworkList GetNetworkList()
         {
@@ -208,22 +209,20 @@ namespace sharpwrapi
             }
         }
         /// <summary>
-        /// Reads the interface again: a fresh network list, the RSSI while connected, and the
-        /// unicast and multicast MAC counters.
+        /// Reads the interface again: a fresh network list, the RSSI while connected, the unicast
+        /// and multicast MAC counters and the PHY counters.
         /// </summary>
         internal unsafe void OnPoolTimer(object param)
         {
             IntPtr pData = IntPtr.Zero;
             uint dataSize = 0;
             int valueType = 0;
-            WrapiNetworkList previous = null;
 
             lock (syncPool)
             {
                 if (null == interface_guid)
                     return;
 
-                previous = network_list;
                 network_list = readNetworkList();
 
                 if (WlanConst.ERROR_SUCCESS == WlanApi.WlanQueryInterface(hClientHandle, interface_guid,
@@ -238,11 +237,8 @@ namespace sharpwrapi
                     WLAN_STATISTICS* pStatistics = (WLAN_STATISTICS*)pData;
                     statistics.SetMacUcastCounters(&pStatistics->MacUcastCounters);
                     statistics.SetMacMcastCounters(&pStatistics->MacMcastCounters);
+                    statistics.SetPhyCounters(pStatistics);
                     WlanApi.WlanFreeMemory(pData);
-                }
-                if (null != previous)
-                {
-                    previous.Dispose();
                 }
             }
         }
@@ -298,8 +294,8 @@ namespace sharpwrapi
         #region IDisposable
         /// <summary>
         /// internal
-        /// Stops the timer, disposes the networks, history, statistics and layouts and frees the
-        /// GUID memory.
+        /// Stops the timer, disposes the current network list, history, statistics and layouts and
+        /// frees the GUID memory.
         /// </summary>
         protected unsafe virtual void Dispose([MarshalAsAttribute(UnmanagedType.U1)] bool disposing)
         {

@@ -112,6 +112,26 @@ namespace sharpwrapi
         {
             macUcastCounters.SetCounters(counters, false);
         }
+        /// <summary>
+        /// One entry per PHY of the statistics, in order. The entries stay while the number of PHYs
+        /// stays the same, so their rates run from poll to poll; else fresh entries are made.
+        /// </summary>
+        internal unsafe void SetPhyCounters(WLAN_STATISTICS* statistics)
+        {
+            if (phyStatsList.Count != statistics->dwNumberOfPhys)
+            {
+                CleanPhyCounters();
+                for (uint i = 0; i < statistics->dwNumberOfPhys; i++)
+                {
+                    phyStatsList.Add(new WrapiPhyFrameStatistics());
+                }
+            }
+            WLAN_PHY_FRAME_STATISTICS* phy = &statistics->PhyCounters;
+            for (int i = 0; i < phyStatsList.Count; i++, phy++)
+            {
+                phyStatsList[i].SetCounters(phy);
+            }
+        }
         #endregion
     }
 }

@@ -443,7 +443,7 @@ namespace sharpwrapi
             bHasCounters = true;
         }
 
-        static double counterRate(ulong previous, ulong current, double seconds)
+        internal static double counterRate(ulong previous, ulong current, double seconds)
         {
             double rate = 0.0;
             if (seconds > 0.0)

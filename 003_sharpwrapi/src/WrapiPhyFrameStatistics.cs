@@ -580,6 +580,61 @@ namespace sharpwrapi
 
 
 
+        // Time of the previous SetCounters, from which the rates are computed.
+        bool bHasCounters = false;
+        DateTime lastCountersTime;
+
+        /// <summary>
+        /// internal
+        /// Copies the eighteen counters; each rate becomes its counter's increase per second since
+        /// the previous call, 0.0 on the first.
+        /// </summary>
+        internal unsafe void SetCounters(WLAN_PHY_FRAME_STATISTICS* counters)
+        {
+            DateTime now = DateTime.UtcNow;
+            double seconds = bHasCounters ? (now - lastCountersTime).TotalSeconds : 0.0;
+
+            _TransmittedFrameCountRate = WrapiMacFrameStatistics.counterRate(_TransmittedFrameCount, counters->ullTransmittedFrameCount, seconds);
+            _TransmittedFrameCount = counters->ullTransmittedFrameCount;
+            _MulticastTransmittedFrameCountRate = WrapiMacFrameStatistics.counterRate(_MulticastTransmittedFrameCount, counters->ullMulticastTransmittedFrameCount, seconds);
+            _MulticastTransmittedFrameCount = counters->ullMulticastTransmittedFrameCount;
+            _FailedCountRate = WrapiMacFrameStatistics.counterRate(_FailedCount, counters->ullFailedCount, seconds);
+            _FailedCount = counters->ullFailedCount;
+            _RetryCountRate = WrapiMacFrameStatistics.counterRate(_RetryCount, counters->ullRetryCount, seconds);
+            _RetryCount = counters->ullRetryCount;
+            _MultipleRetryCountRate = WrapiMacFrameStatistics.counterRate(_MultipleRetryCount, counters->ullMultipleRetryCount, seconds);
+            _MultipleRetryCount = counters->ullMultipleRetryCount;
+            _MaxTXLifetimeExceededCountRate = WrapiMacFrameStatistics.counterRate(_MaxTXLifetimeExceededCount, counters->ullMaxTXLifetimeExceededCount, seconds);
+            _MaxTXLifetimeExceededCount = counters->ullMaxTXLifetimeExceededCount;
+            _TransmittedFragmentCountRate = WrapiMacFrameStatistics.counterRate(_TransmittedFragmentCount, counters->ullTransmittedFragmentCount, seconds);
+            _TransmittedFragmentCount = counters->ullTransmittedFragmentCount;
+            _RTSSuccessCountRate = WrapiMacFrameStatistics.counterRate(_RTSSuccessCount, counters->ullRTSSuccessCount, seconds);
+            _RTSSuccessCount = counters->ullRTSSuccessCount;
+            _RTSFailureCountRate = WrapiMacFrameStatistics.counterRate(_RTSFailureCount, counters->ullRTSFailureCount, seconds);
+            _RTSFailureCount = counters->ullRTSFailureCount;
+            _ACKFailureCountRate = WrapiMacFrameStatistics.counterRate(_ACKFailureCount, counters->ullACKFailureCount, seconds);
+            _ACKFailureCount = counters->ullACKFailureCount;
+            _ReceivedFrameCountRate = WrapiMacFrameStatistics.counterRate(_ReceivedFrameCount, counters->ullReceivedFrameCount, seconds);
+            _ReceivedFrameCount = counters->ullReceivedFrameCount;
+            _MulticastReceivedFrameCountRate = WrapiMacFrameStatistics.counterRate(_MulticastReceivedFrameCount, counters->ullMulticastReceivedFrameCount, seconds);
+            _MulticastReceivedFrameCount = counters->ullMulticastReceivedFrameCount;
+            _PromiscuousReceivedFrameCountRate = WrapiMacFrameStatistics.counterRate(_PromiscuousReceivedFrameCount, counters->ullPromiscuousReceivedFrameCount, seconds);
+            _PromiscuousReceivedFrameCount = counters->ullPromiscuousReceivedFrameCount;
+            _MaxRXLifetimeExceededCountRate = WrapiMacFrameStatistics.counterRate(_MaxRXLifetimeExceededCount, counters->ullMaxRXLifetimeExceededCount, seconds);
+            _MaxRXLifetimeExceededCount = counters->ullMaxRXLifetimeExceededCount;
+            _FrameDuplicateCountRate = WrapiMacFrameStatistics.counterRate(_FrameDuplicateCount, counters->ullFrameDuplicateCount, seconds);
+            _FrameDuplicateCount = counters->ullFrameDuplicateCount;
+            _ReceivedFragmentCountRate = WrapiMacFrameStatistics.counterRate(_ReceivedFragmentCount, counters->ullReceivedFragmentCount, seconds);
+            _ReceivedFragmentCount = counters->ullReceivedFragmentCount;
+            _PromiscuousReceivedFragmentCountRate = WrapiMacFrameStatistics.counterRate(_PromiscuousReceivedFragmentCount, counters->ullPromiscuousReceivedFragmentCount, seconds);
+            _PromiscuousReceivedFragmentCount = counters->ullPromiscuousReceivedFragmentCount;
+            _FCSErrorCountRate = WrapiMacFrameStatistics.counterRate(_FCSErrorCount, counters->ullFCSErrorCount, seconds);
+            _FCSErrorCount = counters->ullFCSErrorCount;
+
+            lastCountersTime = now;
+            bHasCounters = true;
+        }
+
         /// <summary>
         /// internal
         /// Used by .Dispose pattern to clean up object
