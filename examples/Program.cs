@@ -52,12 +52,12 @@ namespace WrapiExample
                     Console.Write(" " + history.GetValueAt(h));
                 Console.WriteLine();
 
-                IWrapiMacFrameStatistics unicast = adapter.GetStatistics().GetMacUcastCounters();
+                IAdapterStatistics statistics = adapter.GetStatistics();
+                IWrapiMacFrameStatistics unicast = statistics.GetMacUcastCounters();
                 Console.WriteLine("  Unicast frames: transmitted {0} ({1}/s), received {2} ({3}/s), decrypted {4} ({5}/s)",
                     unicast.GetTransmittedFrameCount(), unicast.GetTransmittedFrameCountRate(),
                     unicast.GetReceivedFrameCount(), unicast.GetReceivedFrameCountRate(),
                     unicast.GetDecryptSuccessCount(), unicast.GetDecryptSuccessCountRate());
-                IAdapterStatistics statistics = adapter.GetStatistics();
                 for (uint p = 0; p < statistics.NumberOfPhy; p++)
                 {
                     IWrapiPhyFrameStatistics phy = statistics.GetPhyCounters(p);
