@@ -2,7 +2,8 @@
 // net_enabler and Wrapi.testDisable call, since Mono's System.Management throws
 // NotImplementedException on every query. Win32_NetworkAdapter rows come from the "adapter"
 // records of the stand-ins' data file (StandIn.NetworkStandInFile); Enable and Disable write
-// NetEnabled back into that file.
+// NetEnabled back into that file. Each class is IDisposable, as WMI's are; here they hold no COM
+// object, so Dispose has nothing to release.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,7 +11,7 @@ using StandIn;
 
 namespace System.Management
 {
-    internal class ManagementObjectSearcher
+    internal class ManagementObjectSearcher : IDisposable
     {
         private readonly string queryClass;
 
@@ -34,9 +35,13 @@ namespace System.Management
             }
             return (new ManagementObjectCollection(rows));
         }
+
+        public void Dispose()
+        {
+        }
     }
 
-    internal class ManagementObjectCollection : IEnumerable
+    internal class ManagementObjectCollection : IEnumerable, IDisposable
     {
         private readonly List<ManagementObject> rows;
 
@@ -55,7 +60,11 @@ namespace System.Management
             return (GetEnumerator());
         }
 
-        internal class ManagementObjectEnumerator : IEnumerator
+        public void Dispose()
+        {
+        }
+
+        internal class ManagementObjectEnumerator : IEnumerator, IDisposable
         {
             private readonly List<ManagementObject> rows;
             private int index = -1;
@@ -84,6 +93,10 @@ namespace System.Management
             {
                 index = -1;
             }
+
+            public void Dispose()
+            {
+            }
         }
     }
 
@@ -91,7 +104,7 @@ namespace System.Management
     /// One Win32_NetworkAdapter row: DeviceID, GUID (null when the record has none), NetEnabled
     /// (a bool) and Description.
     /// </summary>
-    internal class ManagementObject
+    internal class ManagementObject : IDisposable
     {
         private readonly string[] record;
 
@@ -124,6 +137,10 @@ namespace System.Management
                 throw new ArgumentException("Method not found", methodName);
             NetworkStandInFile.SetField("adapter", record[0], 2, methodName == "Enable" ? "True" : "False");
             return ((uint)0);
+        }
+
+        public void Dispose()
+        {
         }
     }
 }

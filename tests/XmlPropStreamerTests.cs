@@ -25,6 +25,7 @@ namespace tests
         public int Fixed { get { return 5; } }
         public NoTextConversion Other { get; set; }
         public string Failing { get { throw new InvalidOperationException(); } set { } }
+        public string Empty { get; set; }
         public string Last { get; set; }
     }
 
@@ -63,6 +64,9 @@ namespace tests
             Assert.Equal(new[] { "Home", "Friday", "Red" }, members.Select(m => m.Value).ToArray());
             Assert.Equal(new[] { "0", "1", "2" }, members.Select(m => (string)m.Attribute("id")).ToArray());
             Assert.Equal(typeof(DayOfWeek).AssemblyQualifiedName, (string)members[1].Attribute("type"));
+
+            // A text that XML cannot hold fails the call.
+            Assert.Throws<ArgumentException>(() => ToXml(new Sample { Name = "bell\u0007" }));
         }
     
         [Fact]

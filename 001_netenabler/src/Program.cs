@@ -151,7 +151,7 @@ namespace net_enabler
                 Console.WriteLine(mo["DeviceID"] + ". " + adapterdesc + " Guid='" + guid + "' ");
 
                 if (adapterdesc != null && guid != null && guid.Length > 0 &&
-                        guid.CompareTo(adapterguid) == 0)
+                        guid.Equals(adapterguid, StringComparison.CurrentCultureIgnoreCase))
                 {
                     return Convert.ToBoolean(mo["NetEnabled"]);
                 }

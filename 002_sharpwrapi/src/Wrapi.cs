@@ -18,8 +18,8 @@ namespace sharpwrapi
     [ProgId("sharpwrapi.Wrapi")]
     public partial class Wrapi : IWrapi, IDisposable
     {
-        private const int SM_CXICON = 11;
-        private const int SM_CYICON = 12;
+        private const int SM_CXSMICON = 49;
+        private const int SM_CYSMICON = 50;
 
         [DllImport("user32.dll")]
         private static extern int GetSystemMetrics(int nIndex);
@@ -54,7 +54,10 @@ namespace sharpwrapi
         internal static Dictionary<string, string> usedImages = null;
         public Wrapi(string optionalArg)
         {
-            pCriticalAdapterList = new object();
+            // Shared by every instance: created once, so a new instance never swaps it under a
+            // running check.
+            if (null == pCriticalAdapterList)
+                pCriticalAdapterList = new object();
             adapter_list = null;
             hClientHandle = IntPtr.Zero;
             mouseHover = false;
@@ -65,7 +68,8 @@ namespace sharpwrapi
         }
         public Wrapi()
         {
-            pCriticalAdapterList = new object();
+            if (null == pCriticalAdapterList)
+                pCriticalAdapterList = new object();
             adapter_list = null;
             hClientHandle = IntPtr.Zero;
 
@@ -92,52 +96,69 @@ namespace sharpwrapi
             string resultNew = null;
 
             searcher = new ManagementObjectSearcher("SELECT * from Win32_NetworkAdapter");
-            moc      = searcher.Get();
-
-            if (null != moc)
+            // The searcher, the collection, its enumerator and each adapter are disposed, so their
+            // COM objects are released at once.
+            try
             {
-                enumerator = moc.GetEnumerator();
-                while (enumerator.MoveNext())
+                moc      = searcher.Get();
+
+                if (null != moc)
                 {
-                    mo = (ManagementObject)enumerator.Current;
-
-                    desc   = mo["Description"].ToString();
-                    // Appending "" turns a missing GUID into an empty string, which the length
-                    // check below then skips.
-                    guid   = mo["GUID"] + "";
-
-                    System.Console.WriteLine( mo["DeviceID"] + ". " + desc + " Guid='" + guid + "' ");
-                    if (null != desc)
+                    enumerator = moc.GetEnumerator();
+                    while (enumerator.MoveNext())
                     {
-                        // Only the first adapter with "Wireless" in its description and a GUID is
-                        // toggled; "NA" means none matched.
-                        if (
-                            (true == desc.Contains("Wireless"))
-                            &&
-                            guid.Length > 0
-                            )
-                        {
-                            paramx = new object[0];
-                            resultOld = mo["NetEnabled"].ToString();
+                        if (null != mo)
+                            mo.Dispose();
+                        mo = (ManagementObject)enumerator.Current;
 
-                            if (Convert.ToBoolean(mo["NetEnabled"]))
+                        desc   = mo["Description"].ToString();
+                        // Appending "" turns a missing GUID into an empty string, which the length
+                        // check below then skips.
+                        guid   = mo["GUID"] + "";
+
+                        System.Console.WriteLine( mo["DeviceID"] + ". " + desc + " Guid='" + guid + "' ");
+                        if (null != desc)
+                        {
+                            // Only the first adapter with "Wireless" in its description and a GUID is
+                            // toggled; "NA" means none matched.
+                            if (
+                                (true == desc.Contains("Wireless"))
+                                &&
+                                guid.Length > 0
+                                )
                             {
-                                // turn off
-                                resultNew = mo.InvokeMethod( "Disable", paramx).ToString();
-                                // The result holds the previous NetEnabled value and the return
-                                // value of the WMI method.
-                                result = resultOld + " Disable result : " + resultNew;
+                                paramx = new object[0];
+                                resultOld = mo["NetEnabled"].ToString();
+
+                                if (Convert.ToBoolean(mo["NetEnabled"]))
+                                {
+                                    // turn off
+                                    resultNew = mo.InvokeMethod( "Disable", paramx).ToString();
+                                    // The result holds the previous NetEnabled value and the return
+                                    // value of the WMI method.
+                                    result = resultOld + " Disable result : " + resultNew;
+                                }
+                                else
+                                {
+                                    resultNew = mo.InvokeMethod("Enable", paramx).ToString();
+                                    result = resultOld + " Enable result : " + resultNew;
+                                }
+                                System.Console.WriteLine(result);
+                                return result;
                             }
-                            else
-                            {
-                                resultNew = mo.InvokeMethod("Enable", paramx).ToString();
-                                result = resultOld + " Enable result : " + resultNew;
-                            }
-                            System.Console.WriteLine(result);
-                            return result;
                         }
                     }
                 }
+            }
+            finally
+            {
+                if (null != mo)
+                    mo.Dispose();
+                if (null != enumerator)
+                    enumerator.Dispose();
+                if (null != moc)
+                    moc.Dispose();
+                searcher.Dispose();
             }
             return "NA";
         }
@@ -164,12 +185,16 @@ namespace sharpwrapi
             }
 
             WrapiAdapter adapter = null;
-            for (int i = 0; i < adapter_list.AdapterCount; i++)
+            // Under the lock, so a check still running has added its adapters before they stop.
+            lock (pCriticalAdapterList)
             {
-                adapter = adapter_list.adapters[i];
-                if (null != adapter)
+                for (int i = 0; null != adapter_list && i < adapter_list.AdapterCount; i++)
                 {
-                    adapter.StopTimers();
+                    adapter = adapter_list.adapters[i];
+                    if (null != adapter)
+                    {
+                        adapter.StopTimers();
+                    }
                 }
             }
         }
@@ -245,13 +270,17 @@ namespace sharpwrapi
             y = (int)((float)y / ky);
 
             // The first adapter whose answer is not String.Empty wins, so earlier adapters shadow
-            // later ones where their areas overlap.
-            for (int i = 0; i < adapter_list.AdapterCount; i++)
+            // later ones where their areas overlap. The lock keeps a running check from changing
+            // the list meanwhile; before the list is built, nothing is hit.
+            lock (pCriticalAdapterList)
             {
-                ad = adapter_list.adapters[i].OnClick(x, y);
-                if (String.Empty != ad)
-                    return ad;
+                for (int i = 0; null != adapter_list && i < adapter_list.AdapterCount; i++)
+                {
+                    ad = adapter_list.adapters[i].OnClick(x, y);
+                    if (String.Empty != ad)
+                        return ad;
 
+                }
             }
             return String.Empty;
         }
@@ -269,14 +298,17 @@ namespace sharpwrapi
             lastx = x;
             lasty = y;
 
-            for (int i = 0; i < adapter_list.adapters.Count; i++)
+            lock (pCriticalAdapterList)
             {
-                int hit = adapter_list.adapters[i].OnMouseMove(x, y);
-                // Zero means no adapter was hit; the first nonzero result is returned and later
-                // adapters are not asked.
-                if (0 != hit)
+                for (int i = 0; null != adapter_list && i < adapter_list.adapters.Count; i++)
                 {
-                    return hit;
+                    int hit = adapter_list.adapters[i].OnMouseMove(x, y);
+                    // Zero means no adapter was hit; the first nonzero result is returned and
+                    // later adapters are not asked.
+                    if (0 != hit)
+                    {
+                        return hit;
+                    }
                 }
             }
             return 0;
@@ -290,20 +322,25 @@ namespace sharpwrapi
             dockedSize.Width = width;
             dockedSize.Height = height;
 
-            for (int i = 0; i < adapter_list.adapters.Count; i++)
+            // Before the list is built there is nothing to dock: the adapters take bDocked when
+            // they are listed.
+            lock (pCriticalAdapterList)
             {
-                adapter_list.adapters[i].SetDocked(bDocked);
+                for (int i = 0; null != adapter_list && i < adapter_list.adapters.Count; i++)
+                {
+                    adapter_list.adapters[i].SetDocked(bDocked);
+                }
             }
         }
 
         public virtual int GetSmallIconMetricsHeight()
         {
-            return GetSystemMetrics(SM_CYICON);
+            return GetSystemMetrics(SM_CYSMICON);
         }
 
         public virtual int GetSmallIconMetricsWidth()
         {
-            return GetSystemMetrics(SM_CXICON);
+            return GetSystemMetrics(SM_CXSMICON);
         }
 
         public virtual void SetProperty(string propName, string propValue)
@@ -393,8 +430,8 @@ namespace sharpwrapi
                         ((IDisposable)b).Dispose();
 
                     g.Flush();
-                    // OpenOrCreate writes over the cached meter file for this strength value.
-                    fos = new System.IO.FileStream(before, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write);
+                    // Create replaces the cached meter file for this strength value whole.
+                    fos = new System.IO.FileStream(before, System.IO.FileMode.Create, System.IO.FileAccess.Write);
 
                     image.Save(fos, System.Drawing.Imaging.ImageFormat.Jpeg);
                     fos.Flush();
@@ -468,12 +505,11 @@ namespace sharpwrapi
                 ((IDisposable)check_timmer).Dispose();
                 check_timmer = null;
             }
-            // Waits for any OnCheckTimer still inside the lock before the lock object is dropped;
-            // the timer is disposed first so no new callback starts.
+            // Waits for any OnCheckTimer still inside the lock; the timer is disposed first so no
+            // new callback starts. The lock is shared by every instance, so it stays.
             lock (pCriticalAdapterList)
             {
             }
-            pCriticalAdapterList = null;
             if (null != adapter_list)
             {
                 ((IDisposable)adapter_list).Dispose();
@@ -507,6 +543,10 @@ namespace sharpwrapi
                 if (null == adapter_list || 0 == adapter_list.AdapterCount)
                 {
                     adapter_list = adapters_native;
+                    for (int i = 0; i < adapter_list.AdapterCount; i++)
+                    {
+                        adapter_list.adapters[i].SetDocked(bDocked);
+                    }
                 }
                 else
                 {
@@ -590,16 +630,21 @@ namespace sharpwrapi
 
         internal WrapiAdapterList getAdapterList()
         {
-            if (null == adapter_list)
+            // Built under the lock, so a check that the timer runs meanwhile does not build a
+            // second list.
+            lock (pCriticalAdapterList)
             {
-                adapter_list = build_adapter_list_native();
-
-                WrapiAdapter ad = null;
-                for (int i = 0; i < adapter_list.AdapterCount; i++)
+                if (null == adapter_list)
                 {
-                    ad = adapter_list.adapters[i];
-                    if (null != ad)
-                        ad.SetDocked(bDocked);
+                    adapter_list = build_adapter_list_native();
+
+                    WrapiAdapter ad = null;
+                    for (int i = 0; i < adapter_list.AdapterCount; i++)
+                    {
+                        ad = adapter_list.adapters[i];
+                        if (null != ad)
+                            ad.SetDocked(bDocked);
+                    }
                 }
             }
 

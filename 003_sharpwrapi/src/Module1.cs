@@ -60,20 +60,20 @@ namespace sharpwrapi
         #endregion
 
         #region system
-        private const int SM_CXICON = 11;
-        private const int SM_CYICON = 12;
+        private const int SM_CXSMICON = 49;
+        private const int SM_CYSMICON = 50;
 
         /// <summary>
-        /// SM_CXICON and SM_CYICON: the icon width and height; any other index gives 0, as on
-        /// Windows.
+        /// SM_CXSMICON and SM_CYSMICON: the small icon width and height; any other index gives 0,
+        /// as on Windows.
         /// </summary>
         internal static int GetSystemMetrics(int nIndex)
         {
             int iResult = 0;
-            if (SM_CXICON == nIndex)
-                iResult = SystemInformation.IconSize.Width;
-            else if (SM_CYICON == nIndex)
-                iResult = SystemInformation.IconSize.Height;
+            if (SM_CXSMICON == nIndex)
+                iResult = SystemInformation.SmallIconSize.Width;
+            else if (SM_CYSMICON == nIndex)
+                iResult = SystemInformation.SmallIconSize.Height;
             return (iResult);
         }
 

@@ -18,8 +18,8 @@ namespace sharpwrapi
 		// rssi data measurements
 		List<int> values = null;
         /// <summary>
-        /// While filling, this equals the entry count. Once full, it is advanced and wrapped before
-        /// each write, so it names the slot just overwritten.
+        /// While filling, this equals the entry count. Once full, it is wrapped to the oldest slot,
+        /// which is overwritten, and then advanced, so it names the next slot to overwrite.
         /// </summary>
         internal int lastid = 0;
 		/// <summary>
@@ -92,10 +92,11 @@ namespace sharpwrapi
 			}
 			else	// use FIFO replacement loop
 			{
-				lastid++;
-				// For example, with MaxHist 120, lastid 5 becomes 6 and slot 6 is overwritten.
+				// For example, with MaxHist 120, lastid 120 gives slot 0, the oldest, which is
+				// overwritten, and becomes 1.
 				lastid = lastid % maxHist;
 				values[lastid] = rssi;
+				lastid++;
 			}
 
 			maxValue = -40;
@@ -116,9 +117,9 @@ namespace sharpwrapi
                 lastid++;
             } else	// use FIFO replacement loop
 			{
-                lastid++;
                 lastid = lastid % maxHist;
                 values[lastid] = rssi;
+                lastid++;
             }
 
             maxValue = -20;
@@ -152,6 +153,7 @@ namespace sharpwrapi
 		public void Clear()
 		{
 			values.Clear();
+			lastid = 0;
 		}
 
 		public virtual int NumEntries()
@@ -163,7 +165,11 @@ namespace sharpwrapi
 		/// Internal function to clean up object list.
 		/// </summary>
 		void CleanupDel() {
-			Clear();
+			// A second Dispose finds the list already gone.
+			if (null != values)
+			{
+				Clear();
+			}
 			// After this, any call that touches values throws NullReferenceException.
 			values = null;
 		}

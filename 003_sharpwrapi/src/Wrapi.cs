@@ -23,8 +23,8 @@ namespace sharpwrapi
     {
         #region legacy_initializer
         /// <summary>
-        /// Static, so it is shared by all instances. Every constructor allocates a new one and
-        /// overwrites this pointer.
+        /// Static, so it is shared by all instances. The first constructor allocates it; later
+        /// ones keep it, so a check running meanwhile leaves the section it entered.
         /// </summary>
         internal unsafe static _RTL_CRITICAL_SECTION* pCriticalAdapterList = null;
         private unsafe void* hClientHandle = null;
@@ -32,8 +32,11 @@ namespace sharpwrapi
 
         public unsafe Wrapi(string param)
         {
-            pCriticalAdapterList = (_RTL_CRITICAL_SECTION*)Module1.@new(40);
-            Module1.InitializeCriticalSection(pCriticalAdapterList);
+            if (null == pCriticalAdapterList)
+            {
+                pCriticalAdapterList = (_RTL_CRITICAL_SECTION*)Module1.@new(40);
+                Module1.InitializeCriticalSection(pCriticalAdapterList);
+            }
             hClientHandle = null;
             adapter_list = null;
             this.mouseHover = false;
@@ -49,8 +52,11 @@ namespace sharpwrapi
 
         public unsafe Wrapi()
         {
-            pCriticalAdapterList = (_RTL_CRITICAL_SECTION*)Module1.@new(40);
-            Module1.InitializeCriticalSection(pCriticalAdapterList);
+            if (null == pCriticalAdapterList)
+            {
+                pCriticalAdapterList = (_RTL_CRITICAL_SECTION*)Module1.@new(40);
+                Module1.InitializeCriticalSection(pCriticalAdapterList);
+            }
             adapter_list = null;
             hClientHandle = null;
             this.mouseHover = false;
@@ -82,39 +88,51 @@ namespace sharpwrapi
             string sRetCode = null;
 
             searcher = new ManagementObjectSearcher("SELECT * from Win32_NetworkAdapter");
-            col_wmi_adapters = searcher.Get();
-            if (null != col_wmi_adapters)
+            try
             {
-                enm = col_wmi_adapters.GetEnumerator();
-                while (enm.MoveNext())
+                col_wmi_adapters = searcher.Get();
+                if (null != col_wmi_adapters)
                 {
-                    mobj = (enm.Current as System.Management.ManagementObject);
-                    sAdDesc = mobj["Description"].ToString();
-                    sAdGuid = String.Format("{0}", mobj["GUID"]);
-                    Console.WriteLine("" + mobj["DeviceID"] + ". " + sAdDesc + " Guid='" + sAdGuid + "' ");
-                    if ((null != sAdDesc) && sAdDesc.Contains("Wireless") && sAdGuid.Length > 0)
+                    enm = col_wmi_adapters.GetEnumerator();
+                    while (enm.MoveNext())
                     {
-
-                        mParams = new object[] { };
-
-                        sReturnCode = mobj["NetEnabled"].ToString();
-                        if (Convert.ToBoolean(mobj["NetEnabled"]))
+                        if (null != mobj) mobj.Dispose();
+                        mobj = (enm.Current as System.Management.ManagementObject);
+                        sAdDesc = mobj["Description"].ToString();
+                        sAdGuid = String.Format("{0}", mobj["GUID"]);
+                        Console.WriteLine("" + mobj["DeviceID"] + ". " + sAdDesc + " Guid='" + sAdGuid + "' ");
+                        if ((null != sAdDesc) && sAdDesc.Contains("Wireless") && sAdGuid.Length > 0)
                         {
 
-                            sRetCode = mobj.InvokeMethod("Disable", mParams).ToString();
-                            sReturnCode += " Disable result : " + sRetCode;
-                        }
-                        else
-                        {
+                            mParams = new object[] { };
 
-                            sRetCode = mobj.InvokeMethod("Enable", mParams).ToString();
-                            sReturnCode += " Enable result : " + sRetCode;
+                            sReturnCode = mobj["NetEnabled"].ToString();
+                            if (Convert.ToBoolean(mobj["NetEnabled"]))
+                            {
+
+                                sRetCode = mobj.InvokeMethod("Disable", mParams).ToString();
+                                sReturnCode += " Disable result : " + sRetCode;
+                            }
+                            else
+                            {
+
+                                sRetCode = mobj.InvokeMethod("Enable", mParams).ToString();
+                                sReturnCode += " Enable result : " + sRetCode;
+                            }
+                            Console.WriteLine(sReturnCode);
+                            return (sReturnCode);
                         }
-                        Console.WriteLine(sReturnCode);
-                        return (sReturnCode);
                     }
-                }
 
+                }
+            }
+            finally
+            {
+                // Released at once, not left for finalization.
+                if (null != mobj) mobj.Dispose();
+                if (null != enm) enm.Dispose();
+                if (null != col_wmi_adapters) col_wmi_adapters.Dispose();
+                searcher.Dispose();
             }
             return ("NA");
         }
@@ -132,9 +150,11 @@ namespace sharpwrapi
         /// <summary>
         /// Example: basePath "C:\g\" and imageID "a1" give "C:\g\dynamic_a1_background.png". The
         /// name is unregistered before the cleanup so that this file is deleted as well. The timer
-        /// is disposed before the adapters' timers are stopped, so no refresh runs in between.
+        /// is disposed before the adapters' timers are stopped, and they are stopped under the
+        /// critical section, so a refresh still running has added its adapters first. Before the
+        /// adapter list is built there are no adapters to stop.
         /// </summary>
-        public virtual void ClearImage(string basePath, string imageID)
+        public virtual unsafe void ClearImage(string basePath, string imageID)
         {
             int i;
             WrapiAdapter adapter = null;
@@ -152,7 +172,8 @@ namespace sharpwrapi
                 this.check_timmer = null;
             }
 
-            for (i = 0; i < this.adapter_list.AdapterCount; i++)
+            Module1.EnterCriticalSection(pCriticalAdapterList);
+            for (i = 0; null != this.adapter_list && i < this.adapter_list.AdapterCount; i++)
             {
                 adapter = (WrapiAdapter)this.adapter_list.adapters[i];
                 if (null != adapter)
@@ -160,6 +181,7 @@ namespace sharpwrapi
                     adapter.StopTimers();
                 }
             }
+            Module1.LeaveCriticalSection(pCriticalAdapterList);
         }
         public virtual int GetNumWireless()
         {
@@ -232,9 +254,10 @@ namespace sharpwrapi
         /// <summary>
         /// Maps the docked size onto a fixed 256x256 space before passing it on, e.g. width 128
         /// gives a ratio of 0.5, so x 64 becomes 128. The first adapter that returns a non-empty
-        /// string decides the result.
+        /// string decides the result. The adapters are asked under the critical section, so a
+        /// refresh does not change the list meanwhile; before the list is built, nothing is hit.
         /// </summary>
-        public virtual string OnClick(int x, int y)
+        public virtual unsafe string OnClick(int x, int y)
         {
             int idx;
             String sResult = null;
@@ -243,22 +266,31 @@ namespace sharpwrapi
             x = (int)((float)x / (double)xRatio);
             y = (int)((float)y / (double)yRatio);
 
-            for (idx = 0; idx < this.adapter_list.AdapterCount; idx++)
+            Module1.EnterCriticalSection(pCriticalAdapterList);
+            try
             {
-                sResult = ((WrapiAdapter)this.adapter_list.adapters[idx]).OnClick(x, y);
-                if (string.Empty != sResult)
+                for (idx = 0; null != this.adapter_list && idx < this.adapter_list.AdapterCount; idx++)
                 {
-                    return (sResult);
+                    sResult = ((WrapiAdapter)this.adapter_list.adapters[idx]).OnClick(x, y);
+                    if (string.Empty != sResult)
+                    {
+                        return (sResult);
+                    }
                 }
+            }
+            finally
+            {
+                Module1.LeaveCriticalSection(pCriticalAdapterList);
             }
             return (string.Empty);
         }
         // OnMouseMove
 
         /// <summary>
-        /// Note: mouse coordinates are global and transformed in this layer.
+        /// Note: mouse coordinates are global and transformed in this layer. The adapters are
+        /// asked under the critical section, as in OnClick.
         /// </summary>
-        public virtual int OnMouseMove(int x, int y)
+        public virtual unsafe int OnMouseMove(int x, int y)
         {
             int idx;
             int iRet;
@@ -269,37 +301,51 @@ namespace sharpwrapi
 
             this.lastx = x;
             this.lasty = y;
-            for (idx = 0; idx < adapter_list.adapters.Count; idx++)
+            Module1.EnterCriticalSection(pCriticalAdapterList);
+            try
             {
-                iRet = ((WrapiAdapter)adapter_list.adapters[idx]).OnMouseMove(x, y);
-                if (0 != iRet)
+                for (idx = 0; null != adapter_list && idx < adapter_list.adapters.Count; idx++)
                 {
-                    return (iRet);
+                    iRet = ((WrapiAdapter)adapter_list.adapters[idx]).OnMouseMove(x, y);
+                    if (0 != iRet)
+                    {
+                        return (iRet);
+                    }
                 }
+            }
+            finally
+            {
+                Module1.LeaveCriticalSection(pCriticalAdapterList);
             }
             return (0);
         }
         // SetDocked
-        public virtual void SetDocked([MarshalAs(UnmanagedType.U1)] bool bDocked, int width, int height)
+        /// <summary>
+        /// Before the adapter list is built there is nothing to dock: the adapters take bDocked
+        /// when they are listed.
+        /// </summary>
+        public virtual unsafe void SetDocked([MarshalAs(UnmanagedType.U1)] bool bDocked, int width, int height)
         {
             this.bDocked = bDocked;
             this.dockedSize.Width = width;
             this.dockedSize.Height = height;
-            for (int idx = 0; idx < adapter_list.adapters.Count; idx++)
+            Module1.EnterCriticalSection(pCriticalAdapterList);
+            for (int idx = 0; null != adapter_list && idx < adapter_list.adapters.Count; idx++)
             {
                 (adapter_list.adapters[idx]).SetDocked(bDocked);
             }
+            Module1.LeaveCriticalSection(pCriticalAdapterList);
         }
         public virtual int GetSmallIconMetricsHeight()
         {
             int iResult;
-            iResult = Module1.GetSystemMetrics(12);
+            iResult = Module1.GetSystemMetrics(50);
             return (iResult);
         }
         public virtual int GetSmallIconMetricsWidth()
         {
             int iResult;
-            iResult = Module1.GetSystemMetrics(11);
+            iResult = Module1.GetSystemMetrics(49);
             return (iResult);
         }
         /// <summary>
@@ -398,7 +444,7 @@ namespace sharpwrapi
 
                 gr.Flush();
 
-                f = new System.IO.FileStream(sSaveFileName, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write);
+                f = new System.IO.FileStream(sSaveFileName, System.IO.FileMode.Create, System.IO.FileAccess.Write);
 
                 image.Save(f, System.Drawing.Imaging.ImageFormat.Jpeg);
                 f.Flush();
@@ -486,7 +532,8 @@ namespace sharpwrapi
         /// Runs on a timer thread, under the shared critical section. Every current adapter is
         /// first marked disabled with its poll timer stopped. Each freshly listed adapter then
         /// either re-enables the entry with the same GUID, and the fresh duplicate is disposed, or
-        /// is added as new. Adapters that are gone stay in the list, disabled.
+        /// is added as new. Adapters that are gone stay in the list, disabled. A list built while
+        /// none was held takes the docked state, as in getAdapterList.
         /// </summary>
         internal unsafe void OnCheckTimer(object param)
         {
@@ -501,6 +548,10 @@ namespace sharpwrapi
                 if (null == adapter_list || 0 == adapter_list.AdapterCount)
                 {
                     adapter_list = old_adapter_list;
+                    for (i = 0; i < adapter_list.AdapterCount; i++)
+                    {
+                        ((WrapiAdapter)(adapter_list.adapters[i])).SetDocked(bDocked);
+                    }
                     Module1.LeaveCriticalSection(pCriticalAdapterList);
                 }
                 else
@@ -560,11 +611,13 @@ namespace sharpwrapi
 
             return (true);
         }
-        // Make sure we have our adapter list
-        internal WrapiAdapterList getAdapterList()
+        // Make sure we have our adapter list; it is built under the critical section, so a check
+        // that the timer runs meanwhile does not build a second one.
+        internal unsafe WrapiAdapterList getAdapterList()
         {
             int i;
             WrapiAdapter adapter = null;
+            Module1.EnterCriticalSection(pCriticalAdapterList);
             if (null == adapter_list)
             {
                 adapter_list = build_adapter_list_native();
@@ -577,6 +630,7 @@ namespace sharpwrapi
                     }
                 }
             }
+            Module1.LeaveCriticalSection(pCriticalAdapterList);
             createCheckTimer();
             return (adapter_list);
         }  // getAdapterList

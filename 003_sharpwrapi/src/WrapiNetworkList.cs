@@ -88,6 +88,10 @@ namespace sharpwrapi
         /// Custom sort helper class to enable implicit sort
         /// </summary>
         internal static object customSortHelper = null;
+        /// <summary>
+        /// Held by each SortBy, so sorts on other threads never change the shared comparer midway.
+        /// </summary>
+        static readonly object customSortLock = new object();
 
         /// <summary>
         /// Implements custom sort of network list by any prop
@@ -100,20 +104,23 @@ namespace sharpwrapi
         {
             CustomNetworkComparer comparer = null;
 
-            // Setup custom comparer thru public properties
-            if (null == customSortHelper)
+            lock (customSortLock)
             {
-                // One comparer is created on first use and shared by every list. Its PropName and
-                // Direction are overwritten on each call before sorting.
-                customSortHelper = new CustomNetworkComparer();
-            }
-            comparer = (CustomNetworkComparer)customSortHelper;
+                // Setup custom comparer thru public properties
+                if (null == customSortHelper)
+                {
+                    // One comparer is created on first use and shared by every list. Its PropName
+                    // and Direction are overwritten on each call before sorting.
+                    customSortHelper = new CustomNetworkComparer();
+                }
+                comparer = (CustomNetworkComparer)customSortHelper;
 
-            comparer.PropName = propname;
-            comparer.Direction = direction;
-            // List.Sort is not stable, so networks that compare equal on the chosen property may
-            // change relative order between calls.
-            networks.Sort(comparer);
+                comparer.PropName = propname;
+                comparer.Direction = direction;
+                // List.Sort is not stable, so networks that compare equal on the chosen property
+                // may change relative order between calls.
+                networks.Sort(comparer);
+            }
         }
 
         /// <summary>

@@ -131,8 +131,13 @@ namespace XmlPropStreamer
                         continue;
                     }
 
-                    // A property that returns null makes GetType throw a NullReferenceException,
-                    // which the outer catch handles and the rest of the document is abandoned.
+                    if (null == val)
+                    {
+                        // A null value is written as a prop with neither value nor value_id, and
+                        // the loop moves to the next property.
+                        output.WriteEndElement();
+                        continue;
+                    }
                     if (val.GetType().IsPrimitive)
                     {
                         // Only primitive values are written inline. Strings, enums and structs are
@@ -168,13 +173,14 @@ namespace XmlPropStreamer
             }
             catch (Exception ex)
             {
-                // On failure the writer is disposed and the stack trace is printed; the caller
-                // gets no exception, and the stream may hold a partial document.
+                // On failure the writer is disposed, the stack trace is printed and the exception
+                // goes on to the caller, since the stream may hold a partial document.
                 if(null != output)
                    if(output is IDisposable) // Qualifier required for c++. 
                       ((IDisposable)output).Dispose();
 
                 Console.WriteLine(ex.StackTrace.ToString());
+                throw;
             }
         }
       
