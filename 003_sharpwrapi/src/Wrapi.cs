@@ -532,8 +532,7 @@ namespace sharpwrapi
         /// Runs on a timer thread, under the shared critical section. Every current adapter is
         /// first marked disabled with its poll timer stopped. Each freshly listed adapter then
         /// either re-enables the entry with the same GUID, and the fresh duplicate is disposed, or
-        /// is added as new. Adapters that are gone stay in the list, disabled. A list built while
-        /// none was held takes the docked state, as in getAdapterList.
+        /// is added as new. Adapters that are gone stay in the list, disabled.
         /// </summary>
         internal unsafe void OnCheckTimer(object param)
         {
@@ -548,10 +547,6 @@ namespace sharpwrapi
                 if (null == adapter_list || 0 == adapter_list.AdapterCount)
                 {
                     adapter_list = old_adapter_list;
-                    for (i = 0; i < adapter_list.AdapterCount; i++)
-                    {
-                        ((WrapiAdapter)(adapter_list.adapters[i])).SetDocked(bDocked);
-                    }
                     Module1.LeaveCriticalSection(pCriticalAdapterList);
                 }
                 else
@@ -693,7 +688,7 @@ namespace sharpwrapi
         #region native_adapter_list
         /// <summary>
         /// Opens the Native Wifi client handle once, then makes one enabled WrapiAdapter for each
-        /// interface. A failure gives an empty list.
+        /// interface, on the current docked state. A failure gives an empty list.
         /// </summary>
         internal unsafe WrapiAdapterList build_adapter_list_native()
         {
@@ -721,6 +716,7 @@ namespace sharpwrapi
             {
                 WrapiAdapter adapter = new WrapiAdapter(hClient, pInfo);
                 list.Add(adapter);
+                adapter.SetDocked(bDocked);
                 adapter.Disabled = false;
             }
             WlanApi.WlanFreeMemory(pInterfaceList);
