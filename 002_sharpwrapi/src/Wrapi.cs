@@ -505,8 +505,9 @@ namespace sharpwrapi
                 ((IDisposable)check_timmer).Dispose();
                 check_timmer = null;
             }
-            // Waits for any OnCheckTimer still inside the lock; the timer is disposed first so no
-            // new callback starts. The lock is shared by every instance, so it stays.
+            // Waits for any OnCheckTimer still inside the lock; the timer is disposed first, so a
+            // callback that starts later does nothing. The lock is shared by every instance, so it
+            // stays.
             lock (pCriticalAdapterList)
             {
             }
@@ -539,6 +540,11 @@ namespace sharpwrapi
             {
                 WrapiAdapterList adapters_native = null;
 
+                // A check queued before __dispose or ClearImage disposed the timer does nothing.
+                if (null == check_timmer)
+                {
+                    return;
+                }
                 adapters_native = build_adapter_list_native();
                 if (null == adapter_list || 0 == adapter_list.AdapterCount)
                 {

@@ -541,6 +541,12 @@ namespace sharpwrapi
             WrapiAdapter adapter = null;
 
             Module1.EnterCriticalSection(pCriticalAdapterList);
+            // A check queued before destruct or ClearImage disposed the timer does nothing.
+            if (null == this.check_timmer)
+            {
+                Module1.LeaveCriticalSection(pCriticalAdapterList);
+                return;
+            }
 
             old_adapter_list = build_adapter_list_native();
             {
