@@ -417,7 +417,7 @@ namespace sharpwrapi
                     // clear meter first
                     g.FillRectangle(Brushes.Silver,  0, 0, w, h);
 
-                    Brush b = new SolidBrush(Module1.uwe( rssi_value));
+                    Brush b = new SolidBrush(NativeHelpers.getSignalStrengthBarColor( rssi_value));
 
                     // Fill width scales the 60 dB range onto the image width. With rssi -70 and w
                     // 120, the width is 30 * 120 / 60 = 60 pixels.

@@ -21,7 +21,7 @@ namespace sharpwrapi
 
     /// <summary>
     /// The 40 bytes of a critical section. Here LockSemaphore holds the handle of the managed lock
-    /// that Module1.InitializeCriticalSection binds to it.
+    /// that NativeHelpers.InitializeCriticalSection binds to it.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Size = 40)]
     internal struct _RTL_CRITICAL_SECTION

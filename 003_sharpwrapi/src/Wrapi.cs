@@ -34,8 +34,8 @@ namespace sharpwrapi
         {
             if (null == pCriticalAdapterList)
             {
-                pCriticalAdapterList = (_RTL_CRITICAL_SECTION*)Module1.@new(40);
-                Module1.InitializeCriticalSection(pCriticalAdapterList);
+                pCriticalAdapterList = (_RTL_CRITICAL_SECTION*)NativeHelpers.@new(40);
+                NativeHelpers.InitializeCriticalSection(pCriticalAdapterList);
             }
             hClientHandle = null;
             adapter_list = null;
@@ -54,8 +54,8 @@ namespace sharpwrapi
         {
             if (null == pCriticalAdapterList)
             {
-                pCriticalAdapterList = (_RTL_CRITICAL_SECTION*)Module1.@new(40);
-                Module1.InitializeCriticalSection(pCriticalAdapterList);
+                pCriticalAdapterList = (_RTL_CRITICAL_SECTION*)NativeHelpers.@new(40);
+                NativeHelpers.InitializeCriticalSection(pCriticalAdapterList);
             }
             adapter_list = null;
             hClientHandle = null;
@@ -172,7 +172,7 @@ namespace sharpwrapi
                 this.check_timmer = null;
             }
 
-            Module1.EnterCriticalSection(pCriticalAdapterList);
+            NativeHelpers.EnterCriticalSection(pCriticalAdapterList);
             for (i = 0; null != this.adapter_list && i < this.adapter_list.AdapterCount; i++)
             {
                 adapter = (WrapiAdapter)this.adapter_list.adapters[i];
@@ -181,7 +181,7 @@ namespace sharpwrapi
                     adapter.StopTimers();
                 }
             }
-            Module1.LeaveCriticalSection(pCriticalAdapterList);
+            NativeHelpers.LeaveCriticalSection(pCriticalAdapterList);
         }
         public virtual int GetNumWireless()
         {
@@ -266,7 +266,7 @@ namespace sharpwrapi
             x = (int)((float)x / (double)xRatio);
             y = (int)((float)y / (double)yRatio);
 
-            Module1.EnterCriticalSection(pCriticalAdapterList);
+            NativeHelpers.EnterCriticalSection(pCriticalAdapterList);
             try
             {
                 for (idx = 0; null != this.adapter_list && idx < this.adapter_list.AdapterCount; idx++)
@@ -280,7 +280,7 @@ namespace sharpwrapi
             }
             finally
             {
-                Module1.LeaveCriticalSection(pCriticalAdapterList);
+                NativeHelpers.LeaveCriticalSection(pCriticalAdapterList);
             }
             return (string.Empty);
         }
@@ -301,7 +301,7 @@ namespace sharpwrapi
 
             this.lastx = x;
             this.lasty = y;
-            Module1.EnterCriticalSection(pCriticalAdapterList);
+            NativeHelpers.EnterCriticalSection(pCriticalAdapterList);
             try
             {
                 for (idx = 0; null != adapter_list && idx < adapter_list.adapters.Count; idx++)
@@ -315,7 +315,7 @@ namespace sharpwrapi
             }
             finally
             {
-                Module1.LeaveCriticalSection(pCriticalAdapterList);
+                NativeHelpers.LeaveCriticalSection(pCriticalAdapterList);
             }
             return (0);
         }
@@ -329,23 +329,23 @@ namespace sharpwrapi
             this.bDocked = bDocked;
             this.dockedSize.Width = width;
             this.dockedSize.Height = height;
-            Module1.EnterCriticalSection(pCriticalAdapterList);
+            NativeHelpers.EnterCriticalSection(pCriticalAdapterList);
             for (int idx = 0; null != adapter_list && idx < adapter_list.adapters.Count; idx++)
             {
                 (adapter_list.adapters[idx]).SetDocked(bDocked);
             }
-            Module1.LeaveCriticalSection(pCriticalAdapterList);
+            NativeHelpers.LeaveCriticalSection(pCriticalAdapterList);
         }
         public virtual int GetSmallIconMetricsHeight()
         {
             int iResult;
-            iResult = Module1.GetSystemMetrics(50);
+            iResult = NativeHelpers.GetSystemMetrics(50);
             return (iResult);
         }
         public virtual int GetSmallIconMetricsWidth()
         {
             int iResult;
-            iResult = Module1.GetSystemMetrics(49);
+            iResult = NativeHelpers.GetSystemMetrics(49);
             return (iResult);
         }
         /// <summary>
@@ -433,7 +433,7 @@ namespace sharpwrapi
 
                 gr = System.Drawing.Graphics.FromImage(image);
                 gr.FillRectangle(System.Drawing.Brushes.Silver, 0, 0, image_width, image_height);
-                brush = new System.Drawing.SolidBrush(Module1.getSignalStrengthBarColor(rssi_value));
+                brush = new System.Drawing.SolidBrush(NativeHelpers.getSignalStrengthBarColor(rssi_value));
                 float x_len = (float)(((float)rssi_value + 100.0) * (float)image_width / 60.0);
 
                 gr.FillRectangle(brush, 1, 1, (float)(x_len - 1), (float)((float)image_height - 2));
@@ -540,11 +540,11 @@ namespace sharpwrapi
             WrapiAdapterList old_adapter_list = null;
             WrapiAdapter adapter = null;
 
-            Module1.EnterCriticalSection(pCriticalAdapterList);
+            NativeHelpers.EnterCriticalSection(pCriticalAdapterList);
             // A check queued before destruct or ClearImage disposed the timer does nothing.
             if (null == this.check_timmer)
             {
-                Module1.LeaveCriticalSection(pCriticalAdapterList);
+                NativeHelpers.LeaveCriticalSection(pCriticalAdapterList);
                 return;
             }
 
@@ -553,7 +553,7 @@ namespace sharpwrapi
                 if (null == adapter_list || 0 == adapter_list.AdapterCount)
                 {
                     adapter_list = old_adapter_list;
-                    Module1.LeaveCriticalSection(pCriticalAdapterList);
+                    NativeHelpers.LeaveCriticalSection(pCriticalAdapterList);
                 }
                 else
                 {
@@ -581,7 +581,7 @@ namespace sharpwrapi
                         IDisposable dispose1 = old_adapter_list as IDisposable;
                         if (null != dispose1) dispose1.Dispose();
                     }
-                    Module1.LeaveCriticalSection(pCriticalAdapterList);
+                    NativeHelpers.LeaveCriticalSection(pCriticalAdapterList);
                 }
             }
         }  // OnCheckTimer
@@ -618,7 +618,7 @@ namespace sharpwrapi
         {
             int i;
             WrapiAdapter adapter = null;
-            Module1.EnterCriticalSection(pCriticalAdapterList);
+            NativeHelpers.EnterCriticalSection(pCriticalAdapterList);
             if (null == adapter_list)
             {
                 adapter_list = build_adapter_list_native();
@@ -631,7 +631,7 @@ namespace sharpwrapi
                     }
                 }
             }
-            Module1.LeaveCriticalSection(pCriticalAdapterList);
+            NativeHelpers.LeaveCriticalSection(pCriticalAdapterList);
             createCheckTimer();
             return (adapter_list);
         }  // getAdapterList
@@ -772,8 +772,8 @@ namespace sharpwrapi
                 dispose.Dispose();
                 this.check_timmer = null;
             }
-            Module1.EnterCriticalSection(pCriticalAdapterList);
-            Module1.LeaveCriticalSection(pCriticalAdapterList);
+            NativeHelpers.EnterCriticalSection(pCriticalAdapterList);
+            NativeHelpers.LeaveCriticalSection(pCriticalAdapterList);
             if (null != adapter_list)
             {
                 IDisposable dispose = adapter_list;

@@ -18,7 +18,7 @@ namespace sharpwrapi
     {
         #region member variables
         /// <summary>
-        /// The adapter's own copy of the interface GUID, from Module1.@new; freed on Dispose.
+        /// The adapter's own copy of the interface GUID, from NativeHelpers.@new; freed on Dispose.
         /// </summary>
         internal unsafe _GUID* interface_guid = null;
         private string interfaceGuid = null;
@@ -48,7 +48,7 @@ namespace sharpwrapi
         internal unsafe WrapiAdapter(IntPtr hClientHandle, WLAN_INTERFACE_INFO* info)
         {
             this.hClientHandle = hClientHandle;
-            interface_guid = (_GUID*)Module1.@new(sizeof(_GUID));
+            interface_guid = (_GUID*)NativeHelpers.@new(sizeof(_GUID));
             *interface_guid = info->InterfaceGuid;
             // As WMI writes Win32_NetworkAdapter.GUID, the form that net_enabler takes.
             interfaceGuid = (*(Guid*)interface_guid).ToString("B").ToUpperInvariant();
@@ -311,7 +311,7 @@ namespace sharpwrapi
                     if (null != undockedSettings) { undockedSettings.Dispose(); undockedSettings = null; }
                     currentSettings = null;
                     hoveredArea = null;
-                    Module1.@delete(interface_guid);
+                    NativeHelpers.@delete(interface_guid);
                     interface_guid = null;
                 }
             }

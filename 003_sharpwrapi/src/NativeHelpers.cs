@@ -10,7 +10,7 @@ namespace sharpwrapi
     /// Native helpers of the library: native memory, critical sections, system metrics and the
     /// signal bar's colour.
     /// </summary>
-    internal static class Module1
+    internal static class NativeHelpers
     {
         #region native memory
         /// <summary>
