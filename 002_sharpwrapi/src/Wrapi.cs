@@ -231,17 +231,17 @@ namespace sharpwrapi
 
         public virtual Object GetAdapterS(string idx)
         {
-            int adapterEdited = 0;
+            int index = 0;
 
             try
             {
                 // A string that does not parse as an integer falls back to index 0.
-                adapterEdited = Convert.ToInt32(idx);
+                index = Convert.ToInt32(idx);
             }
             catch (Exception)
             {
             }
-            return GetAdapter(adapterEdited);
+            return GetAdapter(index);
         }
 
         public WrapiAdapterList AdapterList
@@ -259,7 +259,7 @@ namespace sharpwrapi
 
         public virtual string OnClick(int x, int y)
         {
-            string ad = null;
+            string clicked = null;
 
             // Maps gadget pixels onto the fixed 256x256 layout the adapters hit-test against. With
             // a docked width of 128, kx is 0.5, so x = 64 becomes 128.
@@ -276,9 +276,9 @@ namespace sharpwrapi
             {
                 for (int i = 0; null != adapter_list && i < adapter_list.AdapterCount; i++)
                 {
-                    ad = adapter_list.adapters[i].OnClick(x, y);
-                    if (String.Empty != ad)
-                        return ad;
+                    clicked = adapter_list.adapters[i].OnClick(x, y);
+                    if (String.Empty != clicked)
+                        return clicked;
 
                 }
             }
@@ -345,33 +345,33 @@ namespace sharpwrapi
 
         public virtual void SetProperty(string propName, string propValue)
         {
-            string key1 = null;
-            string key2 = null;
-            string kkey = null;
+            string hive = null;
+            string baseKey = null;
+            string fullKey = null;
 
-            key1 = "HKEY_CURRENT_USER";
-            key2 = @"Software\Norvivia\WifiMonitorGadget\Settings";
-            kkey = key1 + @"\" + key2;
+            hive = "HKEY_CURRENT_USER";
+            baseKey = @"Software\Norvivia\WifiMonitorGadget\Settings";
+            fullKey = hive + @"\" + baseKey;
 
             // Registry.SetValue creates the key path if it does not exist yet.
-            Microsoft.Win32.Registry.SetValue(kkey, propName, propValue);
+            Microsoft.Win32.Registry.SetValue(fullKey, propName, propValue);
         }
 
         public virtual string GetProperty(string propName, string defaultValue)
         {
-            string key1 = null;
-            string key2 = null;
-            string kkey = null;
-            object st;
+            string hive = null;
+            string baseKey = null;
+            string fullKey = null;
+            object value;
 
-            key1 = "HKEY_CURRENT_USER";
-            key2 = @"Software\Norvivia\WifiMonitorGadget\Settings";
-            kkey = key1 + @"\" + key2;
+            hive = "HKEY_CURRENT_USER";
+            baseKey = @"Software\Norvivia\WifiMonitorGadget\Settings";
+            fullKey = hive + @"\" + baseKey;
 
             // Registry.GetValue returns null when the key is missing and defaultValue when only
             // the value is missing; both cases end up as defaultValue.
-            st = Microsoft.Win32.Registry.GetValue(kkey, propName, defaultValue);
-            return null != st ? st.ToString() : defaultValue;
+            value = Microsoft.Win32.Registry.GetValue(fullKey, propName, defaultValue);
+            return null != value ? value.ToString() : defaultValue;
         }
         public virtual string GetRssiImage(string basepath, string bkImageName, int rssi_value)
         {
@@ -381,7 +381,7 @@ namespace sharpwrapi
             FileStream fis = null;
             string imageMeter = null;
             string imageFilePath = null;
-            string before = null;
+            string meterFilePath = null;
             // Clamped to -100..-40 dBm, so only the 61 files rssi40.jpeg through rssi100.jpeg can
             // be written.
             if( rssi_value < -100)
@@ -400,7 +400,7 @@ namespace sharpwrapi
 
             imageMeter = String.Format("rssi{0}.jpeg", Math.Abs(rssi_value));
             imageFilePath = basepath + bkImageName;
-            before = basepath + imageMeter;
+            meterFilePath = basepath + imageMeter;
 
             fis = null;
 
@@ -431,7 +431,7 @@ namespace sharpwrapi
 
                     g.Flush();
                     // Create replaces the cached meter file for this strength value whole.
-                    fos = new System.IO.FileStream(before, System.IO.FileMode.Create, System.IO.FileAccess.Write);
+                    fos = new System.IO.FileStream(meterFilePath, System.IO.FileMode.Create, System.IO.FileAccess.Write);
 
                     image.Save(fos, System.Drawing.Imaging.ImageFormat.Jpeg);
                     fos.Flush();

@@ -537,7 +537,7 @@ namespace sharpwrapi
         internal unsafe void OnCheckTimer(object param)
         {
             int i;
-            WrapiAdapterList old_adapter_list = null;
+            WrapiAdapterList new_adapter_list = null;
             WrapiAdapter adapter = null;
 
             NativeHelpers.EnterCriticalSection(pCriticalAdapterList);
@@ -548,11 +548,11 @@ namespace sharpwrapi
                 return;
             }
 
-            old_adapter_list = build_adapter_list_native();
+            new_adapter_list = build_adapter_list_native();
             {
                 if (null == adapter_list || 0 == adapter_list.AdapterCount)
                 {
-                    adapter_list = old_adapter_list;
+                    adapter_list = new_adapter_list;
                     NativeHelpers.LeaveCriticalSection(pCriticalAdapterList);
                 }
                 else
@@ -562,9 +562,9 @@ namespace sharpwrapi
                         ((WrapiAdapter)(adapter_list.adapters[i])).Disabled = true;
                         ((WrapiAdapter)(adapter_list.adapters[i])).stopPoolTimer();
                     }
-                    for (i = 0; i < old_adapter_list.AdapterCount; i++)
+                    for (i = 0; i < new_adapter_list.AdapterCount; i++)
                     {
-                        adapter = (WrapiAdapter)(old_adapter_list.adapters[i]);
+                        adapter = (WrapiAdapter)(new_adapter_list.adapters[i]);
 
                         bool bOk = MarkEnabled(adapter_list, adapter);
                         if (!bOk)
@@ -575,10 +575,10 @@ namespace sharpwrapi
                     }
                     // Cleared before disposal, so disposing the temporary list does not dispose
                     // adapters that now belong to adapter_list.
-                    old_adapter_list.Clear();
+                    new_adapter_list.Clear();
 
                     {
-                        IDisposable dispose1 = old_adapter_list as IDisposable;
+                        IDisposable dispose1 = new_adapter_list as IDisposable;
                         if (null != dispose1) dispose1.Dispose();
                     }
                     NativeHelpers.LeaveCriticalSection(pCriticalAdapterList);
