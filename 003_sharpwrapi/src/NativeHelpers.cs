@@ -60,8 +60,8 @@ namespace sharpwrapi
         #endregion
 
         #region system
-        private const int SM_CXSMICON = 49;
-        private const int SM_CYSMICON = 50;
+        internal const int SM_CXSMICON = 49;
+        internal const int SM_CYSMICON = 50;
 
         /// <summary>
         /// SM_CXSMICON and SM_CYSMICON: the small icon width and height; any other index gives 0,

@@ -34,7 +34,7 @@ namespace sharpwrapi
         {
             if (null == pCriticalAdapterList)
             {
-                pCriticalAdapterList = (_RTL_CRITICAL_SECTION*)NativeHelpers.@new(40);
+                pCriticalAdapterList = (_RTL_CRITICAL_SECTION*)NativeHelpers.@new(sizeof(_RTL_CRITICAL_SECTION));
                 NativeHelpers.InitializeCriticalSection(pCriticalAdapterList);
             }
             hClientHandle = null;
@@ -54,7 +54,7 @@ namespace sharpwrapi
         {
             if (null == pCriticalAdapterList)
             {
-                pCriticalAdapterList = (_RTL_CRITICAL_SECTION*)NativeHelpers.@new(40);
+                pCriticalAdapterList = (_RTL_CRITICAL_SECTION*)NativeHelpers.@new(sizeof(_RTL_CRITICAL_SECTION));
                 NativeHelpers.InitializeCriticalSection(pCriticalAdapterList);
             }
             adapter_list = null;
@@ -339,13 +339,13 @@ namespace sharpwrapi
         public virtual int GetSmallIconMetricsHeight()
         {
             int iResult;
-            iResult = NativeHelpers.GetSystemMetrics(50);
+            iResult = NativeHelpers.GetSystemMetrics(NativeHelpers.SM_CYSMICON);
             return (iResult);
         }
         public virtual int GetSmallIconMetricsWidth()
         {
             int iResult;
-            iResult = NativeHelpers.GetSystemMetrics(49);
+            iResult = NativeHelpers.GetSystemMetrics(NativeHelpers.SM_CXSMICON);
             return (iResult);
         }
         /// <summary>

@@ -70,8 +70,8 @@ namespace sharpwrapi
         {
             switch (bssType)
             {
-                case 1: return ("Infrastructure");
-                case 2: return ("Ad hoc");
+                case WlanConst.dot11_BSS_type_infrastructure: return ("Infrastructure");
+                case WlanConst.dot11_BSS_type_independent: return ("Ad hoc");
             }
             return ("Any");
         }
