@@ -142,10 +142,7 @@ namespace sharpwrapi
 
         public virtual string CreateInstanceID()
         {
-            string result;
-            Guid guid = Guid.NewGuid();
-            result = guid.ToString();
-            return (result);
+            return (Guid.NewGuid().ToString());
         }
         /// <summary>
         /// Example: basePath "C:\g\" and imageID "a1" give "C:\g\dynamic_a1_background.png". The
@@ -167,15 +164,14 @@ namespace sharpwrapi
 
             if (null != this.check_timmer)
             {
-                IDisposable dispose = null;
-                if (null != (dispose = this.check_timmer as IDisposable)) dispose.Dispose();
+                this.check_timmer.Dispose();
                 this.check_timmer = null;
             }
 
             NativeHelpers.EnterCriticalSection(pCriticalAdapterList);
             for (i = 0; null != this.adapter_list && i < this.adapter_list.AdapterCount; i++)
             {
-                adapter = (WrapiAdapter)this.adapter_list.adapters[i];
+                adapter = this.adapter_list.adapters[i];
                 if (null != adapter)
                 {
                     adapter.StopTimers();
@@ -185,17 +181,13 @@ namespace sharpwrapi
         }
         public virtual int GetNumWireless()
         {
-            int result;
-            result = AdapterList.AdapterCount;
-            return (result);
+            return (AdapterList.AdapterCount);
         }
         public int NumWirelessDevices
         {
             get
             {
-                int result;
-                result = GetNumWireless();
-                return (result);
+                return (GetNumWireless());
             }
         }
         /// <summary>
@@ -233,23 +225,18 @@ namespace sharpwrapi
             catch (Exception ex)
             {
             }
-            object result = GetAdapter(nIndex);
-            return (result);
+            return (GetAdapter(nIndex));
         }
         public WrapiAdapterList AdapterList
         {
             get
             {
-                WrapiAdapterList result;
-                result = getAdapterList();
-                return (result);
+                return (getAdapterList());
             }
         }
         public virtual int FrequencyToChannel(int Frequency)
         {
-            int iResult;
-            iResult = frequencyToChannel(Frequency);
-            return (iResult);
+            return (frequencyToChannel(Frequency));
         }
         /// <summary>
         /// Maps the docked size onto a fixed 256x256 space before passing it on, e.g. width 128
@@ -261,8 +248,8 @@ namespace sharpwrapi
         {
             int idx;
             String sResult = null;
-            float xRatio = (float)((double)this.dockedSize.Width / 256.0);
-            float yRatio = (float)((double)this.dockedSize.Height / 256.0);
+            float xRatio = (float)(this.dockedSize.Width / 256.0);
+            float yRatio = (float)(this.dockedSize.Height / 256.0);
             x = (int)((float)x / (double)xRatio);
             y = (int)((float)y / (double)yRatio);
 
@@ -271,7 +258,7 @@ namespace sharpwrapi
             {
                 for (idx = 0; null != this.adapter_list && idx < this.adapter_list.AdapterCount; idx++)
                 {
-                    sResult = ((WrapiAdapter)this.adapter_list.adapters[idx]).OnClick(x, y);
+                    sResult = this.adapter_list.adapters[idx].OnClick(x, y);
                     if (string.Empty != sResult)
                     {
                         return (sResult);
@@ -294,8 +281,8 @@ namespace sharpwrapi
         {
             int idx;
             int iRet;
-            float xRatio = (float)((double)this.dockedSize.Width / 256.0);
-            float yRatio = (float)((double)this.dockedSize.Height / 256.0);
+            float xRatio = (float)(this.dockedSize.Width / 256.0);
+            float yRatio = (float)(this.dockedSize.Height / 256.0);
             x = (int)((float)x / (double)xRatio);
             y = (int)((float)y / (double)yRatio);
 
@@ -306,7 +293,7 @@ namespace sharpwrapi
             {
                 for (idx = 0; null != adapter_list && idx < adapter_list.adapters.Count; idx++)
                 {
-                    iRet = ((WrapiAdapter)adapter_list.adapters[idx]).OnMouseMove(x, y);
+                    iRet = adapter_list.adapters[idx].OnMouseMove(x, y);
                     if (0 != iRet)
                     {
                         return (iRet);
@@ -338,15 +325,11 @@ namespace sharpwrapi
         }
         public virtual int GetSmallIconMetricsHeight()
         {
-            int iResult;
-            iResult = NativeHelpers.GetSystemMetrics(NativeHelpers.SM_CYSMICON);
-            return (iResult);
+            return (NativeHelpers.GetSystemMetrics(NativeHelpers.SM_CYSMICON));
         }
         public virtual int GetSmallIconMetricsWidth()
         {
-            int iResult;
-            iResult = NativeHelpers.GetSystemMetrics(NativeHelpers.SM_CXSMICON);
-            return (iResult);
+            return (NativeHelpers.GetSystemMetrics(NativeHelpers.SM_CXSMICON));
         }
         /// <summary>
         /// Writes a string value under HKEY_CURRENT_USER. Registry.SetValue creates the key if it
@@ -434,13 +417,10 @@ namespace sharpwrapi
                 gr = System.Drawing.Graphics.FromImage(image);
                 gr.FillRectangle(System.Drawing.Brushes.Silver, 0, 0, image_width, image_height);
                 brush = new System.Drawing.SolidBrush(NativeHelpers.getSignalStrengthBarColor(rssi_value));
-                float x_len = (float)(((float)rssi_value + 100.0) * (float)image_width / 60.0);
+                float x_len = (float)((rssi_value + 100.0) * image_width / 60.0);
 
-                gr.FillRectangle(brush, 1, 1, (float)(x_len - 1), (float)((float)image_height - 2));
-                {
-                    IDisposable dispose = brush;
-                    if (null != dispose) dispose.Dispose(); brush = null;
-                }
+                gr.FillRectangle(brush, 1, 1, x_len - 1, image_height - 2);
+                brush.Dispose(); brush = null;
 
                 gr.Flush();
 
@@ -460,14 +440,12 @@ namespace sharpwrapi
                 if (null != gr)
                 {
                     gr.Flush();
-                    IDisposable dispose = gr as IDisposable;
-                    if (null != dispose) dispose.Dispose();
+                    gr.Dispose();
                     gr = null;
                 }
                 if (null != image)
                 {
-                    IDisposable dispose1 = image as IDisposable;
-                    if (null != dispose1) dispose1.Dispose();
+                    image.Dispose();
                     image = null;
                 }
                 // The source stream is closed only after the image is disposed, because an image
@@ -559,28 +537,23 @@ namespace sharpwrapi
                 {
                     for (i = 0; i < adapter_list.AdapterCount; i++)
                     {
-                        ((WrapiAdapter)(adapter_list.adapters[i])).Disabled = true;
-                        ((WrapiAdapter)(adapter_list.adapters[i])).stopPoolTimer();
+                        adapter_list.adapters[i].Disabled = true;
+                        adapter_list.adapters[i].stopPoolTimer();
                     }
                     for (i = 0; i < new_adapter_list.AdapterCount; i++)
                     {
-                        adapter = (WrapiAdapter)(new_adapter_list.adapters[i]);
+                        adapter = new_adapter_list.adapters[i];
 
                         bool bOk = MarkEnabled(adapter_list, adapter);
                         if (!bOk)
                         {
-                            IDisposable dispose1 = adapter as IDisposable;
-                            if (null != dispose1) dispose1.Dispose();
+                            adapter.Dispose();
                         }
                     }
                     // Cleared before disposal, so disposing the temporary list does not dispose
                     // adapters that now belong to adapter_list.
                     new_adapter_list.Clear();
-
-                    {
-                        IDisposable dispose1 = new_adapter_list as IDisposable;
-                        if (null != dispose1) dispose1.Dispose();
-                    }
+                    new_adapter_list.Dispose();
                     NativeHelpers.LeaveCriticalSection(pCriticalAdapterList);
                 }
             }
@@ -597,7 +570,7 @@ namespace sharpwrapi
             WrapiAdapter old_adapter = null;
             for (i = 0; i < adapters.AdapterCount; i++)
             {
-                old_adapter = (WrapiAdapter)(adapters.adapters[i]);
+                old_adapter = adapters.adapters[i];
                 if (IsGuidEqual(old_adapter.interface_guid, adapter.interface_guid))
                 {
                     old_adapter.Disabled = false;
@@ -624,7 +597,7 @@ namespace sharpwrapi
                 adapter_list = build_adapter_list_native();
                 for (i = 0; i < adapter_list.AdapterCount; i++)
                 {
-                    adapter = (WrapiAdapter)(adapter_list.adapters[i]);
+                    adapter = adapter_list.adapters[i];
                     if (null != adapter)
                     {
                         adapter.SetDocked(bDocked);
@@ -639,8 +612,7 @@ namespace sharpwrapi
         internal static double getNextDouble()
         {
             if (null == rand) rand = new Random();
-            double d = rand.NextDouble();
-            return (d);
+            return (rand.NextDouble());
         }
         /// <summary>
         /// Keys are full paths. CleanUnusedImages compares them with the paths returned by
@@ -768,16 +740,14 @@ namespace sharpwrapi
         {
             if (null != this.check_timmer)
             {
-                IDisposable dispose = this.check_timmer;
-                dispose.Dispose();
+                this.check_timmer.Dispose();
                 this.check_timmer = null;
             }
             NativeHelpers.EnterCriticalSection(pCriticalAdapterList);
             NativeHelpers.LeaveCriticalSection(pCriticalAdapterList);
             if (null != adapter_list)
             {
-                IDisposable dispose = adapter_list;
-                dispose.Dispose();
+                adapter_list.Dispose();
                 adapter_list = null;
             }
             if (null != hClientHandle)
