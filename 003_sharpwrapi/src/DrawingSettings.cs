@@ -43,44 +43,37 @@ namespace sharpwrapi
 		{
 			if (null != adaptersAdresses)
 			{
-				IDisposable dispose = null;
-				if (null != (dispose = adaptersAdresses as IDisposable)) dispose.Dispose();
+				adaptersAdresses.Dispose();
 				adaptersAdresses = null;
 			}
 			if (null != networkRadar)
 			{ 
-				IDisposable dispose=null;
-				if (null != (dispose=networkRadar as IDisposable)) dispose.Dispose();
+				networkRadar.Dispose();
 				networkRadar=null; 
 			}
 			if (null != adaptersArea)
 			{
-				IDisposable dispose = null;
-				if (null != (dispose = adaptersArea as IDisposable)) dispose.Dispose();
+				adaptersArea.Dispose();
 				adaptersArea = null;
 			}
 			if (null != signalStrengthBar)
 			{
-				IDisposable dispose = null;
-				if (null != (dispose = signalStrengthBar as IDisposable)) dispose.Dispose();
+				signalStrengthBar.Dispose();
 				signalStrengthBar = null;
 			}
 			if (null != genericInfoArea)
 			{
-				IDisposable dispose = null;
-				if (null != (dispose = genericInfoArea as IDisposable)) dispose.Dispose();
+				genericInfoArea.Dispose();
 				genericInfoArea = null;
 			}
 			if (null != signalStrengthArea)
 			{
-				IDisposable dispose = null;
-				if (null != (dispose = signalStrengthArea as IDisposable)) dispose.Dispose();
+				signalStrengthArea.Dispose();
 				signalStrengthArea = null;
 			}
 			if (null != secutityInfoArea)
 			{
-				IDisposable dispose = null;
-				if (null != (dispose = secutityInfoArea as IDisposable)) dispose.Dispose();
+				secutityInfoArea.Dispose();
 				secutityInfoArea = null;
 			}
 		}
@@ -99,9 +92,7 @@ namespace sharpwrapi
 		{
 			get
 			{
-				IRectangleAreaSettings result;
-				result = this.adaptersAdresses;
-				return (result);
+				return (this.adaptersAdresses);
 			}
 			set
 			{
@@ -112,9 +103,7 @@ namespace sharpwrapi
 		{
 			get
 			{
-				IRectangleAreaSettings result;
-				result = this.adaptersArea;
-				return (result);
+				return (this.adaptersArea);
 			}
 			set
 			{
@@ -125,9 +114,7 @@ namespace sharpwrapi
 		{
 			get
 			{
-				IRectangleAreaSettings result;
-				result = this.signalStrengthBar;
-				return (result);
+				return (this.signalStrengthBar);
 			}
 			set
 			{
@@ -138,9 +125,7 @@ namespace sharpwrapi
 		{
 			get
 			{
-				IRectangleAreaSettings result;
-				result = this.genericInfoArea;
-				return (result);
+				return (this.genericInfoArea);
 			}
 			set
 			{
@@ -151,9 +136,7 @@ namespace sharpwrapi
 		{
 			get
 			{
-				IRectangleAreaSettings result;
-				result = this.signalStrengthArea;
-				return (result);
+				return (this.signalStrengthArea);
 			}
 			set
 			{
@@ -164,9 +147,7 @@ namespace sharpwrapi
 		{
 			get
 			{
-				IRectangleAreaSettings result;
-				result = this.secutityInfoArea;
-				return (result);
+				return (this.secutityInfoArea);
 			}
 			set
 			{
@@ -177,9 +158,7 @@ namespace sharpwrapi
 		{
 			get
 			{
-				IRectangleAreaSettings result;
-				result = this.networkRadar;
-				return (result);
+				return (this.networkRadar);
 			}
 			set
 			{
@@ -195,9 +174,7 @@ namespace sharpwrapi
 		/// </summary>
 		private static int AreaComparerZorder(IRectangleAreaSettings a, IRectangleAreaSettings b)
 		{
-			int result;
-			result = (a.ZOrder - b.ZOrder);
-			return (result);
+			return (a.ZOrder - b.ZOrder);
 		}
 		private static System.Comparison<IRectangleAreaSettings> areaComparerZorder;
 		/// <summary>
@@ -207,8 +184,7 @@ namespace sharpwrapi
 		/// </summary>
 		internal static List<IRectangleAreaSettings> GetZorderAreaSettings(IDrawingSettings settings)
 		{
-			List<IRectangleAreaSettings> result = null ;
-			result = new List<IRectangleAreaSettings>();
+			List<IRectangleAreaSettings> result = new List<IRectangleAreaSettings>();
 			result.Add(settings.AdaptersAdresses);
 			result.Add(settings.AdaptersArea);
 			result.Add(settings.SignalStrengthBar);

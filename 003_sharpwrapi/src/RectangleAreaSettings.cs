@@ -32,10 +32,10 @@ namespace sharpwrapi
 			angleRad = 0;
 			// Defaults are stored as they are and do not pass through getTextColor/getBgColor, so
 			// they keep full alpha until a colour property is set.
-			foreColor = (Color)Color.Black;
-			bgColor = (Color)Color.White;
-			foreColorHighlite = (Color)Color.Black;
-			bgColorHighlite = (Color)Color.Yellow;
+			foreColor = Color.Black;
+			bgColor = Color.White;
+			foreColorHighlite = Color.Black;
+			bgColorHighlite = Color.Yellow;
 			fontFamlyName = "ArialNarow";
 			fontSize = 11.0f;
 			fontWeight = 400;
@@ -59,10 +59,8 @@ namespace sharpwrapi
 		/// </summary>
 		internal ValueType getTextColor(ValueType c)
 		{
-			ValueType result;
 			int alpha = (int)(255.0 * textTransparency);
-			result = Color.FromArgb(alpha, (Color)c);
-			return (result);
+			return (Color.FromArgb(alpha, (Color)c));
 		}
 		/// <summary>
 		/// Same as getTextColor but uses bgTransparency, e.g. the default 0.7 gives 178.5,
@@ -70,10 +68,8 @@ namespace sharpwrapi
 		/// </summary>
 		internal ValueType getBgColor(ValueType c)
 		{
-			ValueType result;
 			int alpha = (int)(255.0 * bgTransparency);
-			result = Color.FromArgb(alpha, (Color)c);
-			return (result);
+			return (Color.FromArgb(alpha, (Color)c));
 		}
 
 
@@ -95,9 +91,7 @@ namespace sharpwrapi
 		{
 			get
 			{
-				ValueType result;
-				result = this.foreColor;
-				return (result);
+				return (this.foreColor);
 			}
 			set
 			{
@@ -116,15 +110,13 @@ namespace sharpwrapi
 		/// </summary>
 		public virtual void setForeColor(String colorName)
 		{
-			Exception exFailed = null;
 			try
 			{
 				Color c = Color.FromName(colorName);
-				ForeColor = (ValueType)c ;
+				ForeColor = c;
 			}catch(Exception ex)
 			{
-				exFailed = ex;
-				throw new Exception(exFailed.Message);
+				throw new Exception(ex.Message);
 			}
 		}
 		/// <summary>
@@ -135,9 +127,7 @@ namespace sharpwrapi
 		{
 			get
 			{
-				ValueType result;
-				result = this.bgColor;
-				return (result);
+				return (this.bgColor);
 			}
 			set
 			{
@@ -152,16 +142,14 @@ namespace sharpwrapi
 		}
 		public virtual void setBgColor(String colorName)
 		{
-			Exception exFailed = null;
 			try
 			{
 				Color c = Color.FromName(colorName);
-				BgColor = (ValueType)c;
+				BgColor = c;
 			}
 			catch (Exception ex)
 			{
-				exFailed = ex;
-				throw new Exception(exFailed.Message);
+				throw new Exception(ex.Message);
 			}
 		}
 		/// <summary>
@@ -171,9 +159,7 @@ namespace sharpwrapi
 		{
 			get
 			{
-				ValueType result;
-				result = this.foreColorHighlite;
-				return (result);
+				return (this.foreColorHighlite);
 			}
 			set
 			{
@@ -183,21 +169,19 @@ namespace sharpwrapi
 					if (null != (dispose = foreColorHighlite as IDisposable)) dispose.Dispose();
 					foreColorHighlite = null;
 				}
-				foreColorHighlite = (Color)getTextColor(value);
+				foreColorHighlite = getTextColor(value);
 			}
 		}
 		public virtual void setForeColorHighlite(String colorName)
 		{
-			Exception exFailed = null;
 			try
 			{
 				Color c = Color.FromName(colorName);
-				ForeColorHighlite = (ValueType)c;
+				ForeColorHighlite = c;
 			}
 			catch (Exception ex)
 			{
-				exFailed = ex;
-				throw new Exception(exFailed.Message);
+				throw new Exception(ex.Message);
 			}
 		}
 		/// <summary>
@@ -207,9 +191,7 @@ namespace sharpwrapi
 		{
 			get
 			{
-				ValueType result;
-				result = this.bgColorHighlite;
-				return (result);
+				return (this.bgColorHighlite);
 			}
 			set
 			{
@@ -219,30 +201,26 @@ namespace sharpwrapi
 					if (null != (dispose = bgColorHighlite as IDisposable)) dispose.Dispose();
 					bgColorHighlite = null;
 				}
-				bgColorHighlite = (Color)getBgColor(value);
+				bgColorHighlite = getBgColor(value);
 			}
 		}
 		public virtual void setBgColorHighlite(String colorName)
 		{
-			Exception exFailed = null;
 			try
 			{
 				Color c = Color.FromName(colorName);
-				BgColorHighlite = (ValueType)c;
+				BgColorHighlite = c;
 			}
 			catch (Exception ex)
 			{
-				exFailed = ex;
-				throw new Exception(exFailed.Message);
+				throw new Exception(ex.Message);
 			}
 		}
 		public virtual String FontFamlyName
 		{
 			get
 			{
-				String result;
-				result = this.fontFamlyName;
-				return (result);
+				return (this.fontFamlyName);
 			}
 			set
 			{
@@ -257,9 +235,7 @@ namespace sharpwrapi
 		{
 			get
 			{
-				float result;
-				result = fontSize;
-				return (result);
+				return (fontSize);
 			}
 			set
 			{
@@ -270,9 +246,7 @@ namespace sharpwrapi
 		{
 			get
 			{
-				int result;
-				result = fontWeight;
-				return (result);
+				return (fontWeight);
 			}
 			set
 			{
@@ -283,9 +257,7 @@ namespace sharpwrapi
 		{
 			get
 			{
-				float result;
-				result = xOffset;
-				return (result);
+				return (xOffset);
 			}
 			set
 			{
@@ -296,9 +268,7 @@ namespace sharpwrapi
 		{
 			get
 			{
-				float result;
-				result = yOffset;
-				return (result);
+				return (yOffset);
 			}
 			set
 			{
@@ -309,9 +279,7 @@ namespace sharpwrapi
 		{
 			get
 			{
-				float result;
-				result = width;
-				return (result);
+				return (width);
 			}
 			set
 			{
@@ -322,9 +290,7 @@ namespace sharpwrapi
 		{
 			get
 			{
-				float result;
-				result = height;
-				return (result);
+				return (height);
 			}
 			set
 			{
@@ -335,9 +301,7 @@ namespace sharpwrapi
 		{
 			get
 			{
-				String result;
-				result = bgImage;
-				return (result);
+				return (bgImage);
 			}
 			set
 			{
@@ -356,9 +320,7 @@ namespace sharpwrapi
 		{
 			get
 			{
-				float result;
-				result = bgTransparency;
-				return (result);
+				return (bgTransparency);
 			}
 			set
 			{
@@ -369,9 +331,7 @@ namespace sharpwrapi
 		{
 			get
 			{
-				int result;
-				result = zOrder;
-				return (result);
+				return (zOrder);
 			}
 			set
 			{
@@ -382,9 +342,7 @@ namespace sharpwrapi
 		{
 			get
 			{
-				IRectangleAreaSettings.DrawArea result;
-				result = drawHandler;
-				return (result);
+				return (drawHandler);
 			}
 			set
 			{
