@@ -77,17 +77,12 @@ namespace sharpwrapi
                     // Null entries, which Add does not reject, are skipped here.
                     if (null != adapter)
                     {
-                        (adapter as IDisposable).Dispose();
+                        adapter.Dispose();
                     }
                     adapters[i] = null;
                 }
 
                 adapters.Clear();
-                IDisposable disposableList = adapters as IDisposable;
-                if (null != disposableList)
-                {
-                    disposableList.Dispose();
-                }
                 adapters = null;
             }
         }

@@ -48,8 +48,6 @@ namespace sharpwrapi
                    if(null != p)
                       p.Dispose();
                 }
-                if (phyStatsList is IDisposable)
-                   ((IDisposable)phyStatsList).Dispose();
 
                 if(macUcastCounters is IDisposable)
                   macUcastCounters.Dispose();

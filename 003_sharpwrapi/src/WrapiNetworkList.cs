@@ -44,17 +44,12 @@ namespace sharpwrapi
                     // until the Clear below.
                     if (null != wifinet)
                     {
-                        (wifinet as IDisposable).Dispose();
+                        wifinet.Dispose();
                         networks[i] = null;
                     }
                 }
 
                 networks.Clear();
-                IDisposable disposableList = networks as IDisposable;
-                if (null != disposableList)
-                {
-                    disposableList.Dispose();
-                }
                 networks = null;
             }
         }

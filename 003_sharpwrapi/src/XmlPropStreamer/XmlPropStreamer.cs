@@ -97,7 +97,6 @@ namespace XmlPropStreamer
                 output = XmlWriter.Create(writer, writterSettings);
                 Type contentType = content.GetType();
 
-                String assemblyDescription = contentType.Assembly.FullName;
                 String assemblyDescriptionQualified = contentType.AssemblyQualifiedName;
                 output.WriteStartElement("object");
                 output.WriteAttributeString("type", assemblyDescriptionQualified);
@@ -163,9 +162,6 @@ namespace XmlPropStreamer
                 // siblings of properties inside object.
                 writeMembers(output, nextObjectMapId, objectMap);
 
-                if (objectMap is IDisposable)
-                    ((IDisposable)objectMap).Dispose();
-
                 output.WriteEndElement();
                 output.WriteEndDocument();
                 output.Flush();
@@ -176,8 +172,7 @@ namespace XmlPropStreamer
                 // On failure the writer is disposed, the stack trace is printed and the exception
                 // goes on to the caller, since the stream may hold a partial document.
                 if(null != output)
-                   if(output is IDisposable) // Qualifier required for c++. 
-                      ((IDisposable)output).Dispose();
+                   output.Dispose();
 
                 Console.WriteLine(ex.StackTrace.ToString());
                 throw;
