@@ -44,9 +44,8 @@ namespace net_enabler
         {
             ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT * from Win32_NetworkAdapter");
 
-            foreach (ManagementObject moNic in searcher.Get())
+            foreach (ManagementObject mo in searcher.Get())
             {
-                ManagementObject mo = moNic;
                 String adapterdesc = mo["Description"].ToString();
                 // Concatenating with "" turns a missing GUID into an empty string, so the null
                 // check below always passes and only the length check skips adapters without a
@@ -84,9 +83,8 @@ namespace net_enabler
         {
             ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT * from Win32_NetworkAdapter");
 
-            foreach (ManagementObject moNic in searcher.Get())
+            foreach (ManagementObject mo in searcher.Get())
             {
-                ManagementObject mo = moNic;
                 String adapterdesc = mo["Description"].ToString();
                 String guid = "" + mo["GUID"];
 
@@ -112,9 +110,8 @@ namespace net_enabler
         {
             ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT * from Win32_NetworkAdapter");
 
-            foreach (ManagementObject moNic in searcher.Get())
+            foreach (ManagementObject mo in searcher.Get())
             {
-                ManagementObject mo = moNic;
                 String adapterdesc = mo["Description"].ToString();
                 String guid = "" + mo["GUID"];
 
@@ -140,9 +137,8 @@ namespace net_enabler
         {
             ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT * from Win32_NetworkAdapter");
 
-            foreach (ManagementObject moNic in searcher.Get())
+            foreach (ManagementObject mo in searcher.Get())
             {
-                ManagementObject mo = moNic;
                 String adapterdesc = mo["Description"].ToString();
                 String guid = "" + mo["GUID"];
 

@@ -204,7 +204,7 @@ namespace sharpwrapi
                 {
                     result = AdapterList.GetAt(idx);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     result = null;
                 }
@@ -222,7 +222,7 @@ namespace sharpwrapi
             {
                 nIndex = Convert.ToInt32(idx);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
             return (GetAdapter(nIndex));
@@ -431,7 +431,7 @@ namespace sharpwrapi
                 f.Close();
                 sResult = fn;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 sResult = fn;
             }
@@ -658,7 +658,7 @@ namespace sharpwrapi
                     files = null;
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }
