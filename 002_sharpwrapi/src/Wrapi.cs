@@ -179,7 +179,7 @@ namespace sharpwrapi
             {
                 if (null != check_timmer)
                 {
-                    ((IDisposable)check_timmer).Dispose();
+                    check_timmer.Dispose();
                 }
                 check_timmer = null;
             }
@@ -427,7 +427,7 @@ namespace sharpwrapi
                     g.FillRectangle(b, 1, 1, pos-1, h - 2);
                     
                     if( null != b)
-                        ((IDisposable)b).Dispose();
+                        b.Dispose();
 
                     g.Flush();
                     // Create replaces the cached meter file for this strength value whole.
@@ -452,18 +452,18 @@ namespace sharpwrapi
                 if (null != g)
                 {
                     g.Flush();
-                    ((IDisposable)g).Dispose();
+                    g.Dispose();
                     g = null;
                 }
                 if (null != image)
                 {
-                    ((IDisposable)image).Dispose();
+                    image.Dispose();
                     image = null;
                 }
                 if (null != fos)
                 {
                     fos.Close();
-                    ((IDisposable)fos).Dispose();
+                    fos.Dispose();
                     fos = null;
                 }
                 if (null != fis)
@@ -502,7 +502,7 @@ namespace sharpwrapi
         {
             if (null != check_timmer)
             {
-                ((IDisposable)check_timmer).Dispose();
+                check_timmer.Dispose();
                 check_timmer = null;
             }
             // Waits for any OnCheckTimer still inside the lock; the timer is disposed first, so a
@@ -513,7 +513,7 @@ namespace sharpwrapi
             }
             if (null != adapter_list)
             {
-                ((IDisposable)adapter_list).Dispose();
+                adapter_list.Dispose();
             }
                                 
             if (IntPtr.Zero != hClientHandle)
@@ -522,13 +522,6 @@ namespace sharpwrapi
                 hClientHandle = IntPtr.Zero;
             }
 
-            if (null != rand)
-            {
-                if (rand is IDisposable)
-                {
-                    ((IDisposable)rand).Dispose();
-                }
-            }
             WlanApi.FreeWlanAPI();
         }
 
@@ -574,13 +567,13 @@ namespace sharpwrapi
                         // adopted into adapter_list.
                         if (false == MarkEnabled(adapter_list, adapter))
                         {
-                            ((IDisposable)adapter).Dispose();
+                            adapter.Dispose();
                         }
                     }
                     // Emptied before disposal, because some of its entries now belong to
                     // adapter_list and must stay alive.
                     adapters_native.Clear();
-                    ((IDisposable)adapters_native).Dispose();
+                    adapters_native.Dispose();
                 }
             }
         }
